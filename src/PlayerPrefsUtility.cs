@@ -1,0 +1,78 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using System;
+
+public static class PlayerPrefsUtility
+{
+    //-----------------------------------------------------
+    // List オブジェクトを Serialize し base64 で保存
+    //-----------------------------------------------------
+    public static void SaveList<T>(string key, List<T> value)
+    {
+        string binStr = Serialize<List<T>>(value);
+        PlayerPrefs.SetString(key, binStr);
+    }
+
+    //-----------------------------------------------------
+    // Dictionary オブジェクトを Serialize し base64 で保存
+    //-----------------------------------------------------
+    public static void SaveDict<Key, Value>(string key, Dictionary<Key, Value> value)
+    {
+        string binStr = Serialize<Dictionary<Key, Value>>(value);
+        PlayerPrefs.SetString(key, binStr);
+    }
+
+    //-----------------------------------------------------
+    // List オブジェクトを Deserialize して返す
+    //-----------------------------------------------------
+    public static List<T> LoadList<T>(string key)
+    {
+        if (PlayerPrefs.HasKey(key) == true)
+        {
+            string binStr = PlayerPrefs.GetString(key);
+            return Deserialize<List<T>>(binStr);
+        }
+        // 存在しなければ新規で返す
+        return new List<T>();
+    }
+
+    //-----------------------------------------------------
+    // Dictionary オブジェクトを Deserialize して返す
+    //-----------------------------------------------------
+    public static Dictionary<Key, Value> LoadDict<Key, Value>(string key)
+    {
+        if (PlayerPrefs.HasKey(key) == true)
+        {
+            string binStr = PlayerPrefs.GetString(key);
+            return Deserialize<Dictionary<Key, Value>>(binStr);
+        }
+        // 存在しなければ新規で返す
+        return new Dictionary<Key, Value>();
+    }
+
+    //-----------------------------------------------------
+    // T型を Serialize して string で返す
+    //-----------------------------------------------------
+    static string Serialize<T>(T obj)
+    {
+        var bf = new BinaryFormatter();
+        var ms = new MemoryStream();
+
+        bf.Serialize(ms, obj);
+        return System.Convert.ToBase64String(ms.GetBuffer());
+    }
+
+    //-----------------------------------------------------
+    // T型を Deserialize して 返す
+    //-----------------------------------------------------
+    static T Deserialize<T>(string str)
+    {
+        byte[] bytes = System.Convert.FromBase64String(str);
+        var bf = new BinaryFormatter();
+        var ms = new MemoryStream(bytes);
+
+        return (T)bf.Deserialize(ms);
+    }
+}

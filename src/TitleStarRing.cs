@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class TitleStarRing : MonoBehaviourExtension
+{
+    /// <summary>
+    /// Grows each "star" child's emitter radius by 8 × Time.deltaTime per call and repeats every
+    /// 0.01 s. As soon as any radius reaches 30, the whole ring is destroyed.
+    /// </summary>
+    public void SetRingRelease()
+    {
+        foreach (Transform childTransform in transform)
+        {
+            if (childTransform.gameObject.name.Contains("star"))
+            {
+                var particle = childTransform.GetComponent<ParticleSystem>();
+                // Setting radius on this shape module writes through to the particle system.
+                var particleRadius = particle.shape;
+
+                particleRadius.radius += 8f * Time.deltaTime;
+
+                if (particleRadius.radius >= 30f)
+                {
+                    Destroy(this.gameObject);
+                    return;
+                }
+            }   
+        }
+
+        WaitAfterExec(0.01f, () =>
+        {
+            SetRingRelease();
+        });
+    }
+}
