@@ -487,7 +487,7 @@ public class AdManager : MonoBehaviour
 	{
 	}
 	
-	public void ShowBanner (BANNER_POS _pos, bool _flg)
+	public void ShowBanner (BANNER_POS _pos, bool _flg = true)
 	{
 		// ネットワークに接続されていれば広告を表示する
 		if(Application.internetReachability == NetworkReachability.NotReachable)

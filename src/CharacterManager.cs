@@ -375,7 +375,7 @@ public class CharacterManager : MonoBehaviourExtension {
 									// GetComponent is called directly on the scaffold hit, so the
 									// goal scaffold must carry a GimmickObject.
 									var _go_obj = hit.transform.gameObject.GetComponent<GimmickObject>();
-									if ( _go_obj.type_move != GimmickObject.MoveType.still ) {
+									if ( _go_obj.type_move != MoveType.None ) {
 										_go_obj.Stop();
 									}
 								} else {
@@ -475,7 +475,7 @@ public class CharacterManager : MonoBehaviourExtension {
 											char_anim_jumper.SetAnim(CharacterAnim.Param.Wink);
 											char_anim_jumper.SetAnim(CharacterAnim.Param.GoLanding);
 											if ( char_anim_cheer != null ) {
-												char_anim_cheer.SetAnim( UnityEngine.Random.Range(0,2)==0?CharacterAnim.Param.GoClapping:CharacterAnim.Param.GoClapping2);
+												char_anim_cheer.SetAnim( UnityEngine.Random.Range(0,2)==0?CharacterAnim.Param.GoApplause:CharacterAnim.Param.GoRejoice);
 											}
 
 											WaitAfterExec(0.8f, () => {

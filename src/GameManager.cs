@@ -47,7 +47,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
         set { array_stage_valuation = value; }
     }
     public int selectStageNo = 0;//選択したステージ番号
-    public SceneMain.GameMode selectGameMode = SceneMain.GameMode.Story;//選択したゲームモード（ストーリー or フリー）
+    public SceneMain.GameMode selectGameMode = SceneMain.GameMode.Stage;//選択したゲームモード（ストーリー or フリー）
 
     private int point;
     private string tempName;

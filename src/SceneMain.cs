@@ -23,6 +23,7 @@ public class SceneMain : MonoBehaviourExtension
     Night,
     _Max,
   }
+  public enum PlayerType { Kimotetzu, Fukatsu, Bajjo, Nizisisei, KochokochoKimoiyo, Koupenheima }
 
   public GameMode game_mode;
   private int current_score;
