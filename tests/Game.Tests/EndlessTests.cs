@@ -1,0 +1,29 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class EndlessTests
+{
+	[Fact]
+	public void EndlessCountsDownToGoAndPauseToggles()
+	{
+		var play = new Play().Do("frames 10", "load Endless", "frames 1");
+		StageData stage = EngineHost.Roots.Select(g => g.GetComponent<StageData>()).First(d => d != null);
+		Assert.Equal(stage.GetFloorColor(), play.Find<EndlessScene>().mFloorMesh.material.color);
+		Assert.Contains("sprite: first_help", play.Screen);
+		Assert.True(Pauser.isPause);
+
+		play.Do("press EndlessScene.FirstButtonDown", "frames 60");
+		Assert.False(Pauser.isPause);
+		Assert.Contains("sprite: Count2", play.Screen);
+		play.Do("frames 120");
+		Assert.Contains("sprite: CountGo", play.Screen);
+
+		play.Do("key Escape");
+		Assert.True(Pauser.isPause);
+		Assert.Contains("sprite: pause", play.Screen);
+		play.Do("press EndlessScene.Resume");
+		Assert.False(Pauser.isPause);
+		Assert.DoesNotContain("sprite: pause", play.Screen);
+	}
+}
