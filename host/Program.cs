@@ -121,6 +121,7 @@ public static class Program
 			if (c is TextMesh tm && go.GetComponentInParent<Tk2dDialogManager>() == null) s = "text: " + tm.text;
 			else if (c is UnityEngine.UI.Text ut) s = "text: " + ut.text;
 			else if (c is tk2dBaseSprite sp && sp.CurrentSprite != null) s = "sprite: " + sp.CurrentSprite.name;
+			else if (c is SpriteRenderer sr && sr.color == Color.black) s = "dark: " + go.name;
 			else if (c is Animator an && an.CurrentState != null) s = "pose: " + go.name + " " + an.CurrentState;
 			else if (c is Tk2dDialogManager d && d.IsOpenDialog()) s = "dialog: " + d.Message + " [" + string.Join(" | ", d.Labels ?? new string[0]) + "]";
 			if (s != null && !s.EndsWith(": ")) yield return s.Replace(Environment.NewLine, " ").Replace("\n", " ");

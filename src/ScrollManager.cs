@@ -10,6 +10,7 @@ public class ScrollManager : MonoBehaviour {
 	[SerializeField] int	anchor_num		= 5;		// ページ数
 	[SerializeField] float	move_time		= 0.3f;		// ページ移動の秒数
 	[SerializeField] float	flick_length	= 50f;		// ページをめくるドラッグ量（画面ピクセル）
+	[SerializeField] float	flick_top		= 100000f;	// これより上（画面Y）で始まるドラッグはめくらない
 	#endregion
 
 	private float	base_x;
@@ -71,7 +72,7 @@ public class ScrollManager : MonoBehaviour {
 	void Update () {
 		Init();
 		// フリック
-		if (Input.GetMouseButtonDown(0)) {
+		if (Input.GetMouseButtonDown(0) && Input.mousePosition.y < flick_top) {
 			is_drag = true;
 			drag_start = Input.mousePosition;
 		}

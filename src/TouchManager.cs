@@ -35,6 +35,9 @@ public class TouchManager : SingletonCustom<TouchManager> {
 	/// このフレームのマウス移動量
 	/// </summary>
 	public Vector3 GetMouseDeltaPos() {
+		if (Input.GetMouseButtonDown(0)) {
+			return Vector3.zero;	// 押した瞬間は移動なし（前回離した位置からの飛びを除く）
+		}
 		return Input.mousePosition - prev_mouse_pos;
 	}
 

@@ -11,6 +11,7 @@ public static class CollectionBuilder
 		sc.mStageSelectPanel = global::Build.Obj("CollectionPanel", anchor);
 		sc.mStageSelectPanel.SetActive(false);
 		sc.mScrollManagerStage = global::Build.Obj("Scroll", sc.mStageSelectPanel.transform).AddComponent<ScrollManager>();
+		global::Build.Set(sc.mScrollManagerStage, "flick_top", 200f); // the pages sit below the model (HitCheck spans screen y 218-918)
 		sc.mRightArrowStage = Managers.Sprite<tk2dSprite>("RightArrow", anchor, new Vector3(280, -300, 0));
 		sc.mLeftArrowStage = Managers.Sprite<tk2dSprite>("LeftArrow", anchor, new Vector3(-280, -300, 0));
 		global::Build.Set(sc, "pageDots", StageSelectBuilder.Dots(anchor, 5));
