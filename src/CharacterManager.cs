@@ -1630,6 +1630,9 @@ public class CharacterManager : MonoBehaviourExtension {
 		// Everything in this callback runs only once the ad completes.
 		AdManager.Instance.PlayVideoAd(() => {
 			is_ad_retry = true;
+			current_ring_num = 0;
+			current_ring_score = 0;
+			current_stage_rate = 2;
 			scene_main.RefreshRing();
 
 			// カメラ移動

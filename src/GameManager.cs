@@ -325,10 +325,18 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
         {
             Debug.Log("通信に失敗しました（総合ランキング送信）");
             //リトライするか選択
-            SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog("通信に失敗しました" + System.Environment.NewLine + "再送信しますか?", new GameObject[] { gameObject, null }, new string[] { "SendScoreRanking", "CancelSendScore" }, new string[] { "はい", "いいえ" });
+            SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog("通信に失敗しました" + System.Environment.NewLine + "再送信しますか?", new GameObject[] { gameObject, gameObject }, new string[] { "RetrySendScore", "CancelSendScore" }, new string[] { "はい", "いいえ" });
             SingletonCustom<NiftyNetwork>.Instance.HideDialog();
             return;
         }
+    }
+
+    /// <summary>
+    /// スコア再送信（ダイアログの「はい」）
+    /// </summary>
+    void RetrySendScore()
+    {
+        SendScoreRanking(tempName, tempScore);
     }
 
     /// <summary>

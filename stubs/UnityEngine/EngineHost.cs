@@ -36,7 +36,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject g in objects) { g.m_destroyed = true; foreach (Component c in g.m_comps) c.m_destroyed = true; }
 			objects.Clear(); behaviours.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear();
-			scenes.Clear(); errors.Clear(); Events.Clear();
+			scenes.Clear(); errors.Clear(); Events.Clear(); AndroidJavaObject.StaticAnswers.Clear();
 			Resources.registered.Clear(); Resources.cache.Clear();
 			Physics.touching.Clear();
 			building = 0; pendingScene = null; SceneName = null; fixedAcc = 0;
