@@ -189,7 +189,7 @@ public class CharacterAnim : MonoBehaviourExtension
 
 				for ( int _pose_idx = 0; _pose_idx < this.array_pose_anim.Length; _pose_idx++ )
 				{
-					if ( this.array_pose_anim[ _pose_idx ].name.Contains( this.set_pose_name ) )
+					if ( this.array_pose_anim[ _pose_idx ].name == this.set_pose_name )
 					{
 						switch ( this.current_char )
 						{

@@ -258,6 +258,7 @@ public class CharacterManager : MonoBehaviourExtension {
 										break;
 									case CharacterAnim.Character.Takashi: {
 										SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("gameover_0");
+										SingletonMonoBehaviour<AudioManager>.Instance.IsDuplicate = true;
 									}
 										break;
 								}
