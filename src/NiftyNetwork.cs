@@ -525,7 +525,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 									// this filter. For example, if 41 players pass, the rank is
 									// 42. Banned IDs are excluded here just as they are on the
 									// board.
-									queryMyRank.WhereLessThan(FIELD_SCORE,myRank.score);
+									queryMyRank.WhereGreaterThan(FIELD_SCORE,myRank.score);
 									if(returnServer.banId != string.Empty){
 										queryMyRank.WhereNotContainedIn(FIELD_CREATOR_ID,returnServer.banId.Split(','));
 									}
@@ -923,10 +923,8 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 									NCMB.NCMBQuery<NCMB.NCMBObject> queryMyRank = new NCMB.NCMBQuery<NCMB.NCMBObject>(CLASS_DAY_RANKING);
 
 									queryMyRank.WhereNotEqualTo(days + NiftyNetwork.FIELD_DAYS,0);
-									queryMyRank.WhereLessThan(days + NiftyNetwork.FIELD_DAYS,myRank.score);
-									// The count only matches the current month, even when
-									// yesterday's board was requested.
-									queryMyRank.WhereEqualTo(FIELD_MONTH, nowDateMonthString);
+									queryMyRank.WhereGreaterThan(days + NiftyNetwork.FIELD_DAYS,myRank.score);
+									queryMyRank.WhereEqualTo(FIELD_MONTH, today ? nowDateMonthString : beforeDateMonthString);
 									if(returnServer.banId != string.Empty){
 										queryMyRank.WhereNotContainedIn(FIELD_CREATOR_ID,returnServer.banId.Split(','));
 									}
@@ -1152,14 +1150,14 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 		if(!today){
 			dateTime = dateTime.AddDays(-1);
 		}
-		return dateTime.ToString("yyyy/MM");
+		return dateTime.ToString("yyyy/MM", System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	private string GetDateString(DateTime dateTime,bool today = true){
 		if(!today){
 			dateTime = dateTime.AddDays(-1);
 		}
-		return dateTime.ToString("yyyy/MM/dd");
+		return dateTime.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>
@@ -1230,7 +1228,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 
 		// nextDay is midnight after the date that was just sent to, in server-shifted time. It is
 		// used for the countdown below.
-		DateTime parseDate = DateTime.Parse(date);
+		DateTime parseDate = DateTime.Parse(date, System.Globalization.CultureInfo.InvariantCulture);
 		nextDay = new DateTime(parseDate.Year,parseDate.Month,parseDate.Day);
 		nextDay = nextDay.AddDays(1);
 	}

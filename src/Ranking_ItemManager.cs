@@ -95,6 +95,7 @@ public class Ranking_ItemManager : UIBehaviour, IInfiniteScrollSetup
         else
         {
             Debug.Log("通信に失敗しました");
+            SingletonCustom<NiftyNetwork>.Instance.HideDialog();
             // The buttons call "RestartConnect" and "CancelConnect" on this object by name;
             // renaming those methods breaks the dialog.
             SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog("通信に失敗しました" + System.Environment.NewLine + "再送信しますか?", new GameObject[] { gameObject, gameObject }, new string[] { "RestartConnect", "CancelConnect" }, new string[] {  "はい" ,"いいえ"});

@@ -26,6 +26,7 @@ public static class Managers
 			NiftyNetwork nn = Build.Obj("NiftyNetwork").AddComponent<NiftyNetwork>();
 			AccessDialog ad = Build.Add<AccessDialog>(Build.Obj("AccessDialog", nn.transform));
 			Build.Set(nn, "accessDialog", ad);
+			Build.Get<GameObject>(ad, "circle").AddComponent<TextMesh>().text = "通信中";
 			Build.Fill(nn);
 		}
 		if (Object.FindObjectOfType<Tk2dDialogManager>() == null) Build.Obj("Tk2dDialogManager").AddComponent<Tk2dDialogManager>();
