@@ -402,7 +402,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 						accessDialog.Hide();
 
 						if(callbackGetRank != null){
-							returnGetRank.success = true;
+							returnGetRank.success = false;
 							callbackGetRank.Invoke(returnGetRank);
 						}
 						accessFlg = false;
@@ -781,7 +781,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 						accessDialog.Hide();
 
 						if(callbackGetRank != null){
-							returnGetRank.success = true;
+							returnGetRank.success = false;
 							callbackGetRank.Invoke(returnGetRank);
 						}
 						accessFlg = false;

@@ -93,6 +93,7 @@ public class RankingTests
 	[Fact]
 	public void DayBoardsFollowTheServerDayAcrossAMonthEndInAnyCulture()
 	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
 		CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
 		try
 		{
@@ -109,7 +110,7 @@ public class RankingTests
 			play.Do("press RankingScene.YesterdayRankingButtonDown", "frames 120");
 			Assert.Contains(Rows("1", "Bob", "８０点", "3", "あなたの順位", "６０点"), play.Screen);
 		}
-		finally { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
+		finally { CultureInfo.CurrentCulture = culture; }
 	}
 
 	[Fact]
@@ -128,5 +129,20 @@ public class RankingTests
 		play.Do("press Tk2dDialogManager.PushButton 1", "frames 60");
 		Assert.Equal("Title", play.Scene);
 		Assert.DoesNotContain("通信中", play.Screen);
+	}
+
+	[Fact]
+	public void FailedClockSaveOffersRetryNotAnEmptyBoard()
+	{
+		int frames = 0;
+		var play = Send(new Play().Do("frames 150"), 20).Do("press SceneTitle.RankingButtonDown");
+		string f = Path.Combine(play.DataDir, "ncmb.json"), t = Clock(f);
+		for (; frames < 600 && t == Clock(f); frames++) play.Do("frames 1");
+
+		// The same run again, cut off one frame before the board fetch's NowTime save is answered.
+		play = Send(new Play().Do("frames 150"), 20).Do("press SceneTitle.RankingButtonDown", "frames " + (frames - 1));
+		NCMBStore.Unreachable = true;
+		play.Do("frames 30");
+		Assert.Contains("dialog: 通信に失敗しました 再送信しますか? [はい | いいえ]", play.Screen);
 	}
 }
