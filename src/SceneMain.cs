@@ -439,7 +439,7 @@ public class SceneMain : MonoBehaviourExtension
     if (obj_wind_caption.activeSelf)
     {
       obj_wind_effect.SetActive(true);
-      if (current_stage_data.wind_horizontal > 0)
+      if (SingletonMonoBehaviour<GimmickManager>.Instance.wind_horizontal != 0)
       {
         obj_wind_effect.transform.SetLocalPositionX((SingletonMonoBehaviour<GimmickManager>.Instance.wind_horizontal >= 0) ? 1 : -1);
       }

@@ -77,4 +77,15 @@ public class ChallengeTests
 		Assert.DoesNotContain("動画", play.Screen);
 		Assert.Contains("ランキングに表示する名前を入力してください", play.Screen);
 	}
+
+	[Fact]
+	public void LeftWindFromProgressTurnsTheWindEffectLeft()
+	{
+		var play = Start();
+		Build.Set(play.Find<CharacterManager>(), "current_progress", 4);
+		Random.InitState(0);    // the section after progress 5 draws wind -4
+		play.Do(Land, "frames 400");
+		Assert.Equal(-4f, play.Find<GimmickManager>().wind_horizontal);
+		Assert.Equal(-1f, play.Find<SceneMain>().obj_wind_effect.transform.localPosition.x);
+	}
 }
