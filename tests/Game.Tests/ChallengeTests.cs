@@ -81,11 +81,17 @@ public class ChallengeTests
 	[Fact]
 	public void LeftWindFromProgressTurnsTheWindEffectLeft()
 	{
-		var play = Start();
-		Build.Set(play.Find<CharacterManager>(), "current_progress", 4);
-		Random.InitState(0);    // the section after progress 5 draws wind -4
-		play.Do(Land, "frames 400");
-		Assert.Equal(-4f, play.Find<GimmickManager>().wind_horizontal);
-		Assert.Equal(-1f, play.Find<SceneMain>().obj_wind_effect.transform.localPosition.x);
+		// From progress 5 the next section draws its wind at random: play until a left wind comes.
+		for (int seed = 0; seed < 20; seed++)
+		{
+			var play = Start();
+			Build.Set(play.Find<CharacterManager>(), "current_progress", 4);
+			Random.InitState(seed);
+			play.Do(Land, "frames 400");
+			if (play.Find<GimmickManager>().wind_horizontal >= 0) continue;
+			Assert.Equal(-1f, play.Find<SceneMain>().obj_wind_effect.transform.localPosition.x);
+			return;
+		}
+		Assert.Fail("no left wind drawn");
 	}
 }
