@@ -85,21 +85,12 @@ public static class MainSceneBuilder
 		sm.dialog_name = global::Build.Add<NameInputDialog>(Off(global::Build.Obj("NameInputDialog", ui)));
 		ResultCharaData chara = CharaData(global::Build.Obj("ResultCharaData", ui));
 
-		GameObject gameover = Off(global::Build.Obj("ResultGameOver", ui));
-		ResultGameOver rg = gameover.AddComponent<ResultGameOver>();
-		global::Build.Set(rg, "character_manager", cm);
-		global::Build.Set(rg, "result_chara_data", chara);
-		global::Build.Set(rg, "sp_char", CharSprite(gameover.transform));
-		global::Build.Set(rg, "buttonList", Buttons(gameover.transform, "btn_stageselect", "btn_retry", "btn_twitter", "btn_line", "btn_title"));
+		ResultGameOver rg = Result<ResultGameOver>(ui, cm, chara, "btn_stageselect", "btn_retry", "btn_twitter", "btn_line", "btn_title");
 		global::Build.Fill(rg);
-		sm.obj_result_gameover = gameover;
+		sm.obj_result_gameover = rg.gameObject;
 
-		GameObject clear = Off(global::Build.Obj("ResultClear", ui));
-		ResultClear rc = clear.AddComponent<ResultClear>();
-		global::Build.Set(rc, "character_manager", cm);
-		global::Build.Set(rc, "result_chara_data", chara);
-		global::Build.Set(rc, "sp_char", CharSprite(clear.transform));
-		global::Build.Set(rc, "buttonList", Buttons(clear.transform, "btn_stageselect", "btn_next", "btn_twitter", "btn_line", "btn_retry"));
+		ResultClear rc = Result<ResultClear>(ui, cm, chara, "btn_stageselect", "btn_next", "btn_twitter", "btn_line", "btn_retry");
+		GameObject clear = rc.gameObject;
 		global::Build.Set(rc, "prefab_ef_star", Enumerable.Range(1, 3).Select(i => Prefabs.Effect("ef_star_" + i, new string('★', i), 3f, false)).ToArray());
 		global::Build.Set(rc, "ef_star", Enumerable.Range(0, 3).Select(i => Particles("ef_star" + i, clear.transform)).ToArray());
 		global::Build.Set(rc, "ef_star_light", Enumerable.Range(0, 3).Select(i => Particles("ef_star_light" + i, clear.transform)).ToArray());
@@ -109,12 +100,8 @@ public static class MainSceneBuilder
 		global::Build.Fill(global::Build.Obj("ClearDirection", clear.transform).AddComponent<ClearDirection>());
 		sm.result_clear = rc;
 
-		GameObject challenge = Off(global::Build.Obj("ResultChallenge", ui));
-		ResultChallenge rch = challenge.AddComponent<ResultChallenge>();
-		global::Build.Set(rch, "character_manager", cm);
-		global::Build.Set(rch, "result_chara_data", chara);
-		global::Build.Set(rch, "sp_char", CharSprite(challenge.transform));
-		global::Build.Set(rch, "buttonList", Buttons(challenge.transform, "btn_title", "btn_retry", "btn_twitter", "btn_line", "btn_ranking"));
+		ResultChallenge rch = Result<ResultChallenge>(ui, cm, chara, "btn_title", "btn_retry", "btn_twitter", "btn_line", "btn_ranking");
+		GameObject challenge = rch.gameObject;
 		global::Build.Set(rch, "prefab_ef_score_normal", Prefabs.Effect("ef_score_normal", null, 3f, false));
 		global::Build.Set(rch, "prefab_ef_score_highscore", Prefabs.Effect("ef_score_highscore", "HIGH SCORE", 3f, false));
 		global::Build.Set(rch, "prefab_ef_score_newrecord", Prefabs.Effect("ef_score_newrecord", "NEW RECORD", 3f, false));
@@ -126,6 +113,18 @@ public static class MainSceneBuilder
 		sm.result_challenge = rch;
 
 		global::Build.Fill(sm);
+	}
+
+	// A result screen (closed until the game opens it): the parts the three result classes share.
+	static T Result<T>(Transform ui, CharacterManager cm, ResultCharaData chara, params string[] buttons) where T : Component
+	{
+		GameObject go = Off(global::Build.Obj(typeof(T).Name, ui));
+		T result = go.AddComponent<T>();
+		global::Build.Set(result, "character_manager", cm);
+		global::Build.Set(result, "result_chara_data", chara);
+		global::Build.Set(result, "sp_char", CharSprite(go.transform));
+		global::Build.Set(result, "buttonList", Buttons(go.transform, buttons));
+		return result;
 	}
 
 	static Camera Cam(string name, Vector3 pos) { return global::Build.Obj(name, null, pos).AddComponent<Camera>(); }

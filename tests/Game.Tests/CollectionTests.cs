@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -14,7 +13,7 @@ public class CollectionTests
 	static GameObject Model(Play play, int i) => play.Find<SelectCollectionManager>().GetAllChara()[i];
 	static float Y(Play play, int i) => Model(play, i).transform.localPosition.y;
 	static string Clip(Play play, int i) => ((AnimatorOverrideController)Model(play, i).GetComponent<Animator>().runtimeAnimatorController)["clear"]?.name;
-	static bool VoiceButton(Play play) => ((Component)typeof(CollectionScene).GetField("voiceButton", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(play.Find<CollectionScene>())).gameObject.activeSelf;
+	static bool VoiceButton(Play play) => Build.Get<Component>(play.Find<CollectionScene>(), "voiceButton").gameObject.activeSelf;
 
 	[Fact]
 	public void TitleToCollectionPlaysAnUnlockedPoseAndBackReturns()

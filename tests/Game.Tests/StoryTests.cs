@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -16,9 +15,6 @@ public class StoryTests
 		Random.InitState(seed);
 		return play.Do("load Main", "frames 240");
 	}
-
-	static object Field(object o, string name) =>
-		o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 
 	[Fact]
 	public void StageOneFromTitleIsClearedWithThreeStars()
@@ -123,7 +119,7 @@ public class StoryTests
 	public void PoseIndexIsTheClipPlayed()
 	{
 		var anim = Stage(0).Find<CharacterManager>().char_anim_jumper;   // Saito
-		var slots = (List<int>)Field(anim, "list_pose_idx");
+		var slots = Build.Get<List<int>>(anim, "list_pose_idx");
 		for (int clip = 0; clip < Define.POSE_SAITOU_NUM; clip++)
 		{
 			for (int s = 0; s < slots.Count; s++) slots[s] = clip;   // every pose slot plays this clip
