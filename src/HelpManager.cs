@@ -28,7 +28,11 @@ public class HelpManager : SingletonCustom<HelpManager> {
 		on_back = onBack;
 		if (page_sprite == null) {
 			page_sprite = new GameObject("HelpPage").AddComponent<tk2dSprite>();
-			page_sprite.transform.parent = transform;
+			page_sprite.transform.SetParent(transform, false);
+			// 画面を覆うコライダーで下へのタッチを止める
+			BoxCollider _col = page_sprite.gameObject.AddComponent<BoxCollider>();
+			_col.center = new Vector3(0f, 0f, 1f);
+			_col.size = new Vector3(Screen.width, Screen.height, 1f);
 		}
 		page_sprite.gameObject.SetActive(true);
 		open_rate = 0f;

@@ -18,7 +18,6 @@ public class Tk2dDialogManager : SingletonCustom<Tk2dDialogManager> {
 			Destroy(gameObject);
 			return;
 		}
-		DontDestroyOnLoad(gameObject);
 	}
 
 	public void OpenDialog (string message, GameObject target, string method) {

@@ -19,6 +19,7 @@ public static class MainSceneBuilder
 		back2d.AddComponent<tk2dCamera>();
 		back2d.AddComponent<BackCameraManager>();
 		Transform ui = global::Build.Obj("MainAnchor", camUi.transform).transform;
+		Object.FindObjectOfType<HelpManager>().transform.SetParent(ui, false);   // the help page and its touch-blocking collider face the UI camera
 
 		global::Build.Add<GimmickManager>(global::Build.Obj("GimmickManager"));
 
@@ -81,6 +82,9 @@ public static class MainSceneBuilder
 
 		// pause, name dialog, results (closed until the game opens them)
 		GameObject pause = Off(global::Build.Obj("LayoutPause", ui));
+		BoxCollider pauseCover = pause.AddComponent<BoxCollider>();   // the pause menu covers the screen: a touch on it is a UI press
+		pauseCover.center = new Vector3(0, 0, 1);
+		pauseCover.size = new Vector3(Screen.width, Screen.height, 1);
 		sm.layout_pause = global::Build.Add<LayoutPause>(pause);
 		sm.dialog_name = global::Build.Add<NameInputDialog>(Off(global::Build.Obj("NameInputDialog", ui)));
 		ResultCharaData chara = CharaData(global::Build.Obj("ResultCharaData", ui));

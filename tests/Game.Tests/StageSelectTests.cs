@@ -28,6 +28,17 @@ public class StageSelectTests
 		Assert.Contains("text: ステージ 2", play.Screen);
 	}
 
+	[Fact]
+	public void ADialogLeftOpenEndsWithItsScene()
+	{
+		var play = ToStageSelect().Do("key Escape", "frames 5", "press ButtonStage4/StageSelectButton.StageSelect");
+		Assert.Contains("dialog: 動画を見て ステージ4を 解放しますか？ [はい | いいえ]", play.Screen);
+		play.Do("key Escape", "frames 60");
+		Assert.Equal("Title", play.Scene);
+		Assert.False(SingletonCustom<Tk2dDialogManager>.Instance.IsOpenDialog());
+		Assert.DoesNotContain("dialog:", play.Screen);
+	}
+
 	[Theory]
 	[InlineData(4, new[] { 3, 5 }, true)]   // middle of row 2, two of it cleared → stages 7-9 released
 	[InlineData(5, new[] { 3, 4 }, true)]   // last of the row

@@ -116,6 +116,17 @@ public class StoryTests
 	}
 
 	[Fact]
+	public void ADragOnPauseOrHelpAimsNoJump()
+	{
+		var play = Stage(0).Do("key Escape", "drag 480 700 360 480", "press LayoutPause.PushResume", "frames 400",
+			"press SceneMain.OnClickHelp", "frames 30", "drag 480 700 360 480", "press HelpManager.PushClose", "frames 400");
+		bool Jumped() => EngineHost.Events.SkipWhile(e => e != "Scene: Main").Contains("Sound: jump");
+		Assert.False(Jumped());
+		play.Do("drag 480 700 360 480", "frames 400");
+		Assert.True(Jumped());
+	}
+
+	[Fact]
 	public void PoseIndexIsTheClipPlayed()
 	{
 		var anim = Stage(0).Find<CharacterManager>().char_anim_jumper;   // Saito
