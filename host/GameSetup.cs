@@ -8,7 +8,7 @@ public static class GameSetup
 		EngineHost.Reset(dataDir);
 		EngineHost.RegisterScene("Title", TitleBuilder.Build);
 		EngineHost.RegisterScene("StageSelect", StageSelectBuilder.Build);
-		EngineHost.RegisterScene("Main", () => { Managers.Ensure(); MainSceneBuilder.Build(); });
+		EngineHost.RegisterScene("Main", MainSceneBuilder.Build);
 		EngineHost.RegisterScene("Collection", CollectionBuilder.Build);
 		EngineHost.RegisterScene("Ranking", RankingBuilder.Build);
 		EngineHost.RegisterScene("Endless", EndlessBuilder.Build);

@@ -10,13 +10,10 @@ public class LayoutPause : MonoBehaviour {
 	[SerializeField] GameObject		obj_title;				// タイトルボタン（チャレンジモード）
 	#endregion
 
-	private SceneMain.GameMode game_mode;
-
 	/// <summary>
 	/// モードに合わせてボタンを出す
 	/// </summary>
 	public void Open(SceneMain.GameMode _mode) {
-		game_mode = _mode;
 		obj_stage_select.SetActive(_mode == SceneMain.GameMode.Stage);
 		obj_title.SetActive(_mode == SceneMain.GameMode.Challenge);
 	}
@@ -35,12 +32,10 @@ public class LayoutPause : MonoBehaviour {
 	}
 
 	public void PushStageSelect() {
-		if (game_mode != SceneMain.GameMode.Stage) { return; }
 		Leave("StageSelect");
 	}
 
 	public void PushTitle() {
-		if (game_mode != SceneMain.GameMode.Challenge) { return; }
 		Leave("Title");
 	}
 

@@ -60,11 +60,11 @@ public class Tk2dDialogManager : SingletonCustom<Tk2dDialogManager> {
 	}
 
 	public void PushButton (int index) {
-		if (!IsOpenDialog() || index < 0 || index >= Labels.Length) {
+		if (!IsOpenDialog()) {
 			return;
 		}
-		GameObject target = index < targets.Length ? targets[index] : null;
-		string method = index < methods.Length ? methods[index] : null;
+		GameObject target = targets[index];
+		string method = methods[index];
 		Close();
 		if (target != null && !string.IsNullOrEmpty(method)) {
 			target.SendMessage(method);

@@ -20,8 +20,8 @@ public static class RankingBuilder
 		global::Build.Set(rm, "mMyRankBandTex", new[] { new Sprite { name = "my_rank_band" } });
 		global::Build.Set(rm, "mMyRank", Row("MyRankRow", null, "MyRank"));
 		global::Build.Fill(rm);
-		global::Build.Set(scroll, "itemBase", Row("Item", list.transform, "Rank").GetComponent<RectTransform>());
-		global::Build.Set(scroll, "instantiateItemCount", 10);
+		global::Build.Set(scroll, "rowTemplate", Row("Item", list.transform, "Rank").GetComponent<RectTransform>());
+		global::Build.Set(scroll, "rowCount", 10);
 		global::Build.Set(sc, "rankingItemManager", rm);
 	}
 

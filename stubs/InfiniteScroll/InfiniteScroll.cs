@@ -1,4 +1,4 @@
-// Stand-in for the uGUI infinite-scroll sample (InfiniteScroll): a pool of rows cloned from itemBase, refilled as the list scrolls.
+// Stand-in for the uGUI infinite-scroll list (InfiniteScroll): a pool of rows cloned from rowTemplate, filled through onUpdateItem.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
@@ -6,35 +6,32 @@ using UnityEngine.EventSystems;
 
 public class InfiniteScroll : UIBehaviour
 {
-	[System.Serializable]
-	public class OnItemPositionChange : UnityEvent<int, GameObject> { }
+	[SerializeField]
+	private RectTransform rowTemplate;
 
 	[SerializeField]
-	private RectTransform itemBase;
+	private int rowCount;
 
-	[SerializeField, Range(0, 30)]
-	private int instantiateItemCount = 9;
-
-	public OnItemPositionChange onUpdateItem = new OnItemPositionChange();
+	public UnityEvent<int, GameObject> onUpdateItem = new UnityEvent<int, GameObject>();
 
 	private readonly List<RectTransform> rows = new List<RectTransform>();
 	private int firstIndex;
 
-	public float ItemScale { get { return itemBase == null ? 0f : itemBase.sizeDelta.y; } }
+	public float ItemScale { get { return rowTemplate == null ? 0f : rowTemplate.sizeDelta.y; } }
 
 	protected override void Start()
 	{
 		base.Start();
-		if (itemBase != null)
+		if (rowTemplate != null)
 		{
-			for (int i = 0; i < instantiateItemCount; i++)
+			for (int i = 0; i < rowCount; i++)
 			{
-				var row = Instantiate(itemBase.gameObject).GetComponent<RectTransform>();
+				var row = Instantiate(rowTemplate.gameObject).GetComponent<RectTransform>();
 				row.SetParent(transform, false);
 				row.gameObject.SetActive(true);
 				rows.Add(row);
 			}
-			itemBase.gameObject.SetActive(false);
+			rowTemplate.gameObject.SetActive(false);
 		}
 		foreach (var setup in GetComponents<IInfiniteScrollSetup>())
 		{
@@ -44,7 +41,7 @@ public class InfiniteScroll : UIBehaviour
 	}
 
 	/// <summary>Scrolls so that the row of index first is the top one, and refills the rows now shown.</summary>
-	public void ScrollTo(int first)
+	private void ScrollTo(int first)
 	{
 		firstIndex = first;
 		for (int i = 0; i < rows.Count; i++)

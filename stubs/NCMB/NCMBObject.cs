@@ -12,7 +12,6 @@ namespace NCMB
 
 		public string ClassName { get; private set; }
 		public string ObjectId { get; internal set; }
-		public DateTime? CreateDate { get; internal set; }
 		public DateTime? UpdateDate { get; internal set; }
 
 		public object this[string key]
@@ -25,7 +24,7 @@ namespace NCMB
 
 		internal static NCMBObject FromRow(string className, NCMBRow row)
 		{
-			var obj = new NCMBObject(className) { ObjectId = row.objectId, CreateDate = row.createDate, UpdateDate = row.updateDate };
+			var obj = new NCMBObject(className) { ObjectId = row.objectId, UpdateDate = row.updateDate };
 			foreach (var kv in row.fields) obj.fields[kv.Key] = kv.Value;
 			return obj;
 		}

@@ -20,7 +20,6 @@ namespace NCMB
 
 		public NCMBQuery<T> WhereEqualTo(string key, object value) { return Where(r => NCMBStore.Same(r.Get(key), value)); }
 		public NCMBQuery<T> WhereNotEqualTo(string key, object value) { return Where(r => !NCMBStore.Same(r.Get(key), value)); }
-		public NCMBQuery<T> WhereLessThan(string key, object value) { return Where(r => Compares(r.Get(key), value) < 0); }
 		public NCMBQuery<T> WhereGreaterThan(string key, object value) { return Where(r => Compares(r.Get(key), value) > 0); }
 
 		public NCMBQuery<T> WhereNotContainedIn(string key, IEnumerable<object> values)

@@ -150,7 +150,6 @@ namespace NCMB
 						row.updateDate = now;
 						foreach (var kv in values) row.fields[kv.Key] = kv.Value;
 						obj.ObjectId = row.objectId;
-						obj.CreateDate = row.createDate;
 						obj.UpdateDate = row.updateDate;
 						Write();
 					}

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		readonly string className;
 
@@ -32,7 +32,6 @@ namespace UnityEngine
 		}
 		public void CallStatic(string method, params object[] args) { Record<object>(method, args); }
 		public T GetStatic<T>(string field) { return Record<T>(field, null); }
-		public void Dispose() { }
 		public override string ToString() { return className; }
 	}
 

@@ -94,9 +94,7 @@ namespace UnityEngine
 			if (value && name.StartsWith("go_")) CurrentState = name.Substring(3);
 		}
 
-		public bool GetBool(string name) { object v; return Values.TryGetValue(name, out v) && v is bool b && b; }
 		public void SetFloat(string name, float value) { Values[name] = value; }
-		public float GetFloat(string name) { object v; return Values.TryGetValue(name, out v) && v is float f ? f : 0f; }
 		public void SetTrigger(string name) { Values[name] = true; }
 		public void ResetTrigger(string name) { Values[name] = false; }
 

@@ -13,29 +13,24 @@ namespace UnityEngine.Events
 		readonly List<Delegate> listeners = new List<Delegate>();
 
 		protected void Add(Delegate d) { listeners.Add(d); }
-		protected void Remove(Delegate d) { listeners.Remove(d); }
-		public void RemoveAllListeners() { listeners.Clear(); }
 		protected Delegate[] Listeners { get { return listeners.ToArray(); } }
 	}
 
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) { Add(call); }
-		public void RemoveListener(UnityAction call) { Remove(call); }
 		public void Invoke() { foreach (UnityAction a in Listeners) a(); }
 	}
 
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { Remove(call); }
 		public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in Listeners) a(arg0); }
 	}
 
 	public class UnityEvent<T0, T1> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0, T1> call) { Add(call); }
-		public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
 		public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> a in Listeners) a(arg0, arg1); }
 	}
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool m_active = true, m_keep, m_prefab;
 
 		public string tag { get; set; } = "Untagged";
-		public int layer { get; set; }
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
@@ -27,7 +26,6 @@ namespace UnityEngine
 		public Transform transform { get { return m_transform; } }
 		public bool activeSelf { get { return m_active; } }
 		public bool activeInHierarchy { get { return m_active && (m_transform.m_parent == null || m_transform.m_parent.m_go.activeInHierarchy); } }
-		public bool CompareTag(string t) { return tag == t; }
 
 		// Active in the hierarchy, alive and part of the scene (not under an EngineHost.NewPrefab root).
 		internal bool Live
@@ -132,7 +130,6 @@ namespace UnityEngine
 			return null;
 		}
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return Active().Where(g => g.tag == tag).ToArray(); }
-		public static GameObject FindWithTag(string tag) { return Active().FirstOrDefault(g => g.tag == tag); }
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }

@@ -18,11 +18,9 @@ namespace UnityEngine
 	{
 		static readonly HashSet<KeyCode> pending = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 		static bool held, wasHeld, frameHeld, mouseDown, mouseUp;
-		static Touch[] nextTouches = new Touch[0], frameTouches = new Touch[0];
 
 		public static void PressKey(KeyCode k) { pending.Add(k); }
 		public static void SetMouse(Vector3 pos, bool isHeld) { mousePosition = pos; held = isHeld; }
-		public static void SetTouches(params Touch[] t) { nextTouches = t ?? new Touch[0]; }
 
 		public static Vector3 mousePosition { get; private set; }
 		public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
@@ -30,15 +28,15 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return button == 0 && frameHeld; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
-		public static Touch[] touches { get { return (Touch[])frameTouches.Clone(); } }
-		public static int touchCount { get { return frameTouches.Length; } }
+		// No touch screen: the host drives the mouse.
+		public static Touch[] touches { get { return new Touch[0]; } }
+		public static int touchCount { get { return 0; } }
 
 		internal static void Reset()
 		{
 			pending.Clear(); down.Clear();
 			held = wasHeld = frameHeld = mouseDown = mouseUp = false;
 			mousePosition = Vector3.zero;
-			nextTouches = frameTouches = new Touch[0];
 		}
 
 		internal static void BeginFrame()
@@ -49,15 +47,12 @@ namespace UnityEngine
 			mouseDown = held && !wasHeld;
 			mouseUp = !held && wasHeld;
 			wasHeld = held;
-			frameTouches = nextTouches;
-			nextTouches = new Touch[0];
 		}
 
 		internal static void EndFrame()
 		{
 			down.Clear();
 			mouseDown = mouseUp = false;
-			frameTouches = new Touch[0];
 		}
 	}
 }

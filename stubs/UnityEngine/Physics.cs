@@ -35,7 +35,6 @@ namespace UnityEngine
 		public Vector3 origin { get; set; }
 		public Vector3 direction { get; set; }
 		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 
 	public struct RaycastHit
@@ -112,7 +111,7 @@ namespace UnityEngine
 			return amin.x < bmax.x && bmin.x < amax.x && amin.y < bmax.y && bmin.y < amax.y && amin.z < bmax.z && bmin.z < amax.z;
 		}
 
-		// Trigger Enter/Stay/Exit between overlapping colliders where one is a trigger, by message to both objects.
+		// Trigger Enter/Stay between overlapping colliders where one is a trigger, by message to both objects.
 		internal static void Triggers()
 		{
 			List<Collider> cols = Live();
@@ -127,8 +126,6 @@ namespace UnityEngine
 					now.Add(key);
 					sends.Add((key.Item1, key.Item2, touching.Contains(key) ? "OnTriggerStay" : "OnTriggerEnter"));
 				}
-			foreach (var k in touching)
-				if (!now.Contains(k) && cols.Contains(k.Item1) && cols.Contains(k.Item2)) sends.Add((k.Item1, k.Item2, "OnTriggerExit"));
 			touching.Clear();
 			touching.UnionWith(now);
 			foreach (var (a, b, msg) in sends)

@@ -27,7 +27,6 @@ namespace UnityEngine
 		static readonly JsonSerializer json = JsonSerializer.Create(new JsonSerializerSettings { Converters = { new StringEnumConverter() } });
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			Object o;

@@ -9,9 +9,7 @@ namespace UnityEngine
 		public static float time { get { return (float)s_time; } }
 		public static float deltaTime { get { return delta; } }
 		public static float unscaledDeltaTime { get { return frameCount > 0 ? EngineHost.FrameTime : 0f; } }
-		public static float unscaledTime { get { return (float)s_real; } }
 		public static float realtimeSinceStartup { get { return (float)s_real; } }
-		public static float fixedDeltaTime { get { return EngineHost.FrameTime; } }
 		public static int frameCount { get; private set; }
 		public static float timeScale
 		{

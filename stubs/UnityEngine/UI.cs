@@ -8,16 +8,9 @@ namespace UnityEngine.UI
 	{
 		public virtual Color color { get; set; } = Color.white;
 
-		// The tint a cross-fade sets (Unity keeps it on the CanvasRenderer, apart from color).
-		public Color crossFadeColor { get; private set; } = Color.white;
-
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
 
-		public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
-		{
-			if (!useAlpha) targetColor.a = crossFadeColor.a;
-			crossFadeColor = targetColor;
-		}
+		public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { }
 
 		public virtual void SetNativeSize() { }
 	}

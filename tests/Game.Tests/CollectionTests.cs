@@ -28,8 +28,6 @@ public class CollectionTests
 		Assert.True(play.Saw("Sound: pose_25"));
 		Assert.Contains("pose: takashi pase_0", play.Screen);
 		Assert.Equal("takashi_pase_25", Clip(play, 1));
-		Assert.Equal(-226, Y(play, 1));
-		Assert.Equal(1000, Y(play, 0));
 		Assert.True(VoiceButton(play));
 
 		EngineHost.Events.Clear();

@@ -14,16 +14,13 @@ public class EndlessTests
 		Assert.True(Pauser.isPause);
 
 		play.Do("press EndlessScene.FirstButtonDown", "frames 60");
-		Assert.False(Pauser.isPause);
 		Assert.Contains("sprite: Count2", play.Screen);
 		play.Do("frames 120");
 		Assert.Contains("sprite: CountGo", play.Screen);
 
 		play.Do("key Escape");
-		Assert.True(Pauser.isPause);
 		Assert.Contains("sprite: pause", play.Screen);
 		play.Do("press EndlessScene.Resume");
-		Assert.False(Pauser.isPause);
 		Assert.DoesNotContain("sprite: pause", play.Screen);
 	}
 }

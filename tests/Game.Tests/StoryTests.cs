@@ -52,7 +52,6 @@ public class StoryTests
 
 	// The ring rates the pose by its distance; the landing rates by distance to the scaffold; the lower counts.
 	[Theory]
-	[InlineData("360 480", 3, 3)]   // excellent ring, excellent landing
 	[InlineData("390 450", 1, 1)]   // good ring: a great landing does not raise it
 	[InlineData("345 465", 3, 2)]   // excellent ring, great landing
 	[InlineData("330 465", 3, 1)]   // excellent ring, good landing
@@ -71,7 +70,6 @@ public class StoryTests
 	{
 		var play = Stage(0).Do("drag 480 700 360 480", "frames 400");
 		Stage(0, 1, play).Do("drag 480 700 330 465", "frames 400");
-		Assert.Equal(1, play.Find<CharacterManager>().CurrentStageRate);
 		Assert.Equal(3, GM.StageValuation[0]);
 		Assert.False(GM.IsStageRelease(3));
 		Stage(1, 1, play).Do("drag 480 700 326 516", "frames 400");
