@@ -20,7 +20,6 @@ public class tk2dBaseSprite : MonoBehaviour
 		}
 	}
 
-
 	// Fails (false, sprite kept) for a name the collection lacks, as tk2d does.
 	public bool SetSprite(string spriteName)
 	{
