@@ -14,14 +14,12 @@ public class InfiniteScroll : UIBehaviour
 
 	public UnityEvent<int, GameObject> onUpdateItem = new UnityEvent<int, GameObject>();
 
-	private readonly List<RectTransform> rows = new List<RectTransform>();
-	private int firstIndex;
-
 	public float ItemScale { get { return rowTemplate == null ? 0f : rowTemplate.sizeDelta.y; } }
 
 	protected override void Start()
 	{
 		base.Start();
+		var rows = new List<RectTransform>();
 		if (rowTemplate != null)
 		{
 			for (int i = 0; i < rowCount; i++)
@@ -37,17 +35,11 @@ public class InfiniteScroll : UIBehaviour
 		{
 			setup.OnPostSetupItems();
 		}
-		ScrollTo(firstIndex);
-	}
-
-	/// <summary>Scrolls so that the row of index first is the top one, and refills the rows now shown.</summary>
-	private void ScrollTo(int first)
-	{
-		firstIndex = first;
+		// The rows from the top, each filled by onUpdateItem.
 		for (int i = 0; i < rows.Count; i++)
 		{
-			rows[i].localPosition = new Vector3(0f, -ItemScale * (first + i), 0f);
-			onUpdateItem.Invoke(first + i, rows[i].gameObject);
+			rows[i].localPosition = new Vector3(0f, -ItemScale * i, 0f);
+			onUpdateItem.Invoke(i, rows[i].gameObject);
 		}
 	}
 }
