@@ -201,8 +201,9 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 		bool totalSended = false;
 		bool daySended = false;
 		// The all-time board is sent only when the score beats the stored best, or when no best is
-		// stored. The daily board is checked on its own below, and the two sends can run together
-		// on one dialog.
+		// stored. The daily board is checked on its own below. When both are due, the daily send
+		// starts once the all-time send has succeeded, on the same dialog, so the callback runs
+		// once: with the daily result, or with the all-time failure.
 		if(SingletonCustom<NiftyNetwork>.Instance.isTotalBestScore(score)){
 			callbackSendRank = _callback;
 			returnSendRank.Init();
@@ -225,8 +226,23 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 
 				accessDialog.Show();
 				daySended = true;
+				SendDayRankAsync(userName,score,autoHide);
+			}else{
+				callbackSendRank = (ReturnSendRank total) => {
+					callbackSendRank = _callback;
+					if(!total.success){
+						if(_callback != null){
+							_callback.Invoke(total);
+						}
+						return;
+					}
+					returnSendRank.Init();
+					accessFlg = true;
+
+					accessDialog.Show();
+					SendDayRankAsync(userName,score,autoHide);
+				};
 			}
-			SendDayRankAsync(userName,score,autoHide);
 		}
 
 		if(!totalSended && !daySended){
@@ -348,6 +364,8 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 					//２階目--失敗
 					if (e4 != null) {
 						//エラー処理
+						accessDialog.Hide();
+
 						if(callbackSendRank != null){
 							returnSendRank.success = false;
 							callbackSendRank.Invoke(returnSendRank);
@@ -535,6 +553,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 												returnGetRank.success = false;
 												callbackGetRank.Invoke(returnGetRank);
 											}
+											accessFlg = false;
 										}else{
 											if(autoHide){
 												accessDialog.Hide();
@@ -551,10 +570,6 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 											accessFlg = false;
 										}
 									});
-
-									// This runs before CountAsync returns, so new calls are
-									// accepted while the count is still pending.
-									accessFlg = false;
 								} else {
 									if(autoHide){
 										accessDialog.Hide();
@@ -934,6 +949,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 												returnGetRank.success = false;
 												callbackGetRank.Invoke(returnGetRank);
 											}
+											accessFlg = false;
 										}else{
 											if(autoHide){
 												accessDialog.Hide();
@@ -950,8 +966,6 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 											accessFlg = false;
 										}
 									});
-
-									accessFlg = false;
 								} else {
 									if(autoHide){
 										accessDialog.Hide();
@@ -1019,12 +1033,12 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 
 						StartClock(nowDateTime);
 
+						accessFlg = false;
+						if(autoHide){
+							accessDialog.Hide();
+						}
 						if(callbackTime != null){
 							returnTime.success = true;
-							accessFlg = false;
-							if(autoHide){
-								accessDialog.Hide();
-							}
 							callbackTime.Invoke(returnTime);
 						}
 
@@ -1076,12 +1090,12 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 							string allMessage = Convert.ToString(objectList[0]["message"]);
 							// The message holds two languages separated by "/": the first part is
 							// for non-English play and the second for English. A message without
-							// "/" has no second part.
+							// "/" has no second part, so English play gets no message.
 							string[] allMessageArray = allMessage.Split('/');
 							if(!Define.IsEnglishLanguage()){
 								returnServer.message = allMessageArray[0];
 							}else{
-								returnServer.message = allMessageArray[1];
+								returnServer.message = allMessageArray.Length > 1 ? allMessageArray[1] : string.Empty;
 							}
 
 							returnServer.state = Convert.ToInt32(objectList[0]["status"]);
@@ -1105,12 +1119,11 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 
 							StartClock(nowDateTime);
 
-							// The callback runs only if the caller supplied one. accessFlg is
-							// cleared only in that branch.
+							// The callback runs only if the caller supplied one.
 							callbackServer.Invoke(returnServer);
-							accessFlg = false;
 
 						}
+						accessFlg = false;
 
 					}
 				});

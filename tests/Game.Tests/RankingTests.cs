@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using NCMB;
+using UnityEngine;
 using Xunit;
 
 public class RankingTests
@@ -128,6 +129,36 @@ public class RankingTests
 		Assert.Contains("dialog: 通信に失敗しました 再送信しますか?", play.Screen);
 		play.Do("press Tk2dDialogManager.PushButton 1", "frames 60");
 		Assert.Equal("Title", play.Scene);
+		Assert.DoesNotContain("通信中", play.Screen);
+	}
+
+	// A first score beats both bests: the day send follows the total one, and its failure is what the player is told.
+	[Fact]
+	public void ADaySendFailingAfterTheTotalSendOffersARetry()
+	{
+		var play = new Play().Do("frames 150", "press GameManager.SendScoreRanking Me 45");
+		for (int i = 0; i < 600 && PlayerPrefs.GetInt("DEFINE_MY_SCORE") == 0; i++) play.Do("frames 1");
+		NCMBStore.Unreachable = true;
+		play.Do("frames 30");
+		Assert.Contains("dialog: 通信に失敗しました 再送信しますか? [はい | いいえ]", play.Screen);
+		NCMBStore.Unreachable = false;
+		play.Do("press Tk2dDialogManager.PushButton 0", "frames 60");
+		Assert.Equal(45, PlayerPrefs.GetInt("DEFINE_DAY_MY_SCORE_" + play.Find<NiftyNetwork>().GetClock().ToString("yyyy/MM/dd", CultureInfo.InvariantCulture)));
+		Assert.DoesNotContain("通信中", play.Screen);
+	}
+
+	// Requests made without a callback end all the same, so the next request is taken.
+	[Fact]
+	public void RequestsWithoutACallbackLetTheNextOneIn()
+	{
+		var play = new Play().Do("frames 150");
+		var nn = play.Find<NiftyNetwork>();
+		nn.CallServer();
+		play.Do("frames 10");
+		Assert.False(nn.GetAccessFlg());
+		nn.CallRetryTime();
+		play.Do("frames 10");
+		Assert.False(nn.GetAccessFlg());
 		Assert.DoesNotContain("通信中", play.Screen);
 	}
 
