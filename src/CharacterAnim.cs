@@ -151,7 +151,7 @@ public class CharacterAnim : MonoBehaviourExtension
 							_rnd_pose_idx = this.prev_rand;	
 						}
 					}
-					else if ( this.set_pose_name.CompareTo( this.array_pose_anim[ _rnd_pose_idx ].name ) == 0 )
+					else if ( this.set_pose_name.CompareTo( this.array_pose_anim[ this.list_pose_idx[ _rnd_pose_idx ] ].name ) == 0 )
 					{
 						_rnd_pose_idx = this.prev_rand;	
 					}
@@ -209,8 +209,7 @@ public class CharacterAnim : MonoBehaviourExtension
 			break;			
 		}
 
-		// Cleared on every call; for GoRejoice and GoApplause the list is filled but no face is
-		// set from it here.
+		// Cleared on every call, then filled with the faces to pick from for this param.
 		this.list_face_param.Clear();
 		this.animator.SetBool( _set_param, _is_bool );
 
@@ -286,6 +285,7 @@ public class CharacterAnim : MonoBehaviourExtension
 		case CharacterAnim.Param.GoApplause:
 			this.list_face_param.Add( CharacterAnim.Param.FaceSmile );
 			this.list_face_param.Add( CharacterAnim.Param.FaceOneWink );
+			this.SetFace( this.list_face_param[ UnityEngine.Random.Range( 0, this.list_face_param.Count ) ] );
 			break;
 		}
 

@@ -328,8 +328,8 @@ public class EndlessScene : MonoBehaviour
         if (SingletonMonoBehaviour<TransitionManager>.Instance.isFading)
             return;
 
-        // At stage number 44 or above, Next goes back to stage select instead of incrementing.
-        if (SingletonMonoBehaviour<GameManager>.Instance.selectStageNo >= 44)
+        // On the last stage, Next goes back to stage select instead of incrementing.
+        if (SingletonMonoBehaviour<GameManager>.Instance.selectStageNo >= Define.MAX_STAGE - 1)
         {
             SingletonMonoBehaviour<TransitionManager>.Instance.LoadLevel("StageSelect");
         }
@@ -386,7 +386,7 @@ public class EndlessScene : MonoBehaviour
             gamePausePanel.SetActive(false);
         }
 
-        // The game pauses here and nothing in this coroutine resumes it.
+        // The game pauses here and is resumed, or its pause panel shown again, after the flash.
         Pauser.Pause();
 
         // Waiting several end-of-frames lets the hidden pause panel drop out of the rendered frame
@@ -437,6 +437,15 @@ public class EndlessScene : MonoBehaviour
 
             mCameraFlashImage.gameObject.SetActive(false);
 
+        }
+
+        if (isPause == true)
+        {
+            gamePausePanel.SetActive(true);
+        }
+        else
+        {
+            Pauser.Resume();
         }
     }
 

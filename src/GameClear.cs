@@ -46,20 +46,18 @@ public class GameClear : MonoBehaviour {
 		}
 
 		// Button 1 is hidden on the last of each group of three stages unless at least two of the
-		// four entries checked are unlocked; it is always hidden on stage 44.
+		// group's three entries are unlocked; it is always hidden on the last stage.
 		for(int i = 0; i != mButtonList.Length; ++i){
 			bool isShow = true;
 
 			if(i == 1){
 				// Example: stage 5 gives group start 3, so only stage 5 runs the check, on entries
-				// 3 through 6.
+				// 3 through 5.
 				int checkStageNo = Mathf.FloorToInt(GameManager.Instance.selectStageNo / 3);
 				checkStageNo = checkStageNo * 3;
 				if(checkStageNo + 2 == GameManager.Instance.selectStageNo){
 					int unlockCount = 0;
-					 // The upper bound is inclusive, so four entries are read, reaching into the
-					 // next group.
-					 for(int j = checkStageNo; j <= checkStageNo + 3; ++j){
+					 for(int j = checkStageNo; j < checkStageNo + 3; ++j){
 							if(GameManager.Instance.isUnlockStage[j]){
 								unlockCount++;
 							}
@@ -72,7 +70,7 @@ public class GameClear : MonoBehaviour {
 					}
 				}
 
-				if(GameManager.Instance.selectStageNo == 44){
+				if(GameManager.Instance.selectStageNo == Define.MAX_STAGE - 1){
 					mButtonList[i].gameObject.SetActive(false);
 				}
 				else{

@@ -231,8 +231,8 @@ public class MainScene : MonoBehaviour {
 	public void NextButtonDown () {
 		if(TransitionManager.Instance.isFading)	return;
 
-		// Stage 44 is taken as the last one; past it the player goes back to stage select.
-		if (GameManager.Instance.selectStageNo >= 44) {
+		// After the last stage the player goes back to stage select.
+		if (GameManager.Instance.selectStageNo >= Define.MAX_STAGE - 1) {
 			TransitionManager.Instance.LoadLevel ("StageSelect");
 		} else {
 			GameManager.Instance.selectStageNo++;
@@ -274,9 +274,12 @@ public class MainScene : MonoBehaviour {
 		mGameClear.StartDirection (isFirstClear, checkMove, isCheckTime);
 		gameclearPanel.SetActive (true);
 		AdManager.Instance.ShowInterstitial(1);
-		// Marks the stage just cleared; all MAX_STAGE flags are then written back, so the save
-		// matches the memory copy.
+		// Marks the stage just cleared and the next one unlocked above; all MAX_STAGE flags are then
+		// written back, so the save matches the memory copy.
 		SingletonMonoBehaviour<GameManager>.Instance.isUnlockStage[SingletonMonoBehaviour<GameManager>.Instance.selectStageNo] = true;
+		if (SingletonMonoBehaviour<GameManager>.Instance.selectStageNo + 1 < Define.MAX_STAGE) {
+			SingletonMonoBehaviour<GameManager>.Instance.isUnlockStage[SingletonMonoBehaviour<GameManager>.Instance.selectStageNo + 1] = true;
+		}
 		// アンロック保存
 		for(int i = 0; i != Define.MAX_STAGE; ++i){
 			PlayerPrefs.SetInt(Define.SAVE_STAGE_ISUNLOCK + i.ToString("000"), SingletonMonoBehaviour<GameManager>.Instance.isUnlockStage[i] == true ? 1 : 0);
@@ -376,7 +379,7 @@ public class MainScene : MonoBehaviour {
 		if (TransitionManager.Instance.isFading)
 			return;
 		// ステージ番号によって遷移先を変える
-		if (SingletonMonoBehaviour<GameManager>.Instance.selectStageNo >= 44) {
+		if (SingletonMonoBehaviour<GameManager>.Instance.selectStageNo >= Define.MAX_STAGE - 1) {
 			TransitionManager.Instance.LoadLevel ("StageSelect");
 		} else {
 			SingletonMonoBehaviour<GameManager>.Instance.selectStageNo++;

@@ -28,7 +28,7 @@ public class MasterBase
         }
         else if (p.PropertyType == typeof(double))
         {
-            p.SetValue(this, double.Parse(value), null);
+            p.SetValue(this, double.Parse(value, System.Globalization.CultureInfo.InvariantCulture), null);
         }
     }
 }

@@ -71,8 +71,62 @@ public static class PlayerPrefsUtility
     {
         byte[] bytes = System.Convert.FromBase64String(str);
         var bf = new BinaryFormatter();
+        bf.Binder = new SavedTypeBinder<T>();
         var ms = new MemoryStream(bytes);
 
         return (T)bf.Deserialize(ms);
+    }
+
+    //-----------------------------------------------------
+    // 保存した型だけを読む（T とその型引数、List・Dictionary が中に持つ型）
+    //-----------------------------------------------------
+    sealed class SavedTypeBinder<T> : System.Runtime.Serialization.SerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = Type.GetType(typeName + ", " + assemblyName);
+            if (type == null || !IsSaved(type))
+            {
+                throw new System.Runtime.Serialization.SerializationException("Unexpected type: " + typeName);
+            }
+            return type;
+        }
+
+        static bool IsSaved(Type type)
+        {
+            if (type.IsArray)
+            {
+                return IsSaved(type.GetElementType());
+            }
+            if (type.IsGenericType)
+            {
+                foreach (Type arg in type.GetGenericArguments())
+                {
+                    if (!IsSaved(arg))
+                    {
+                        return false;
+                    }
+                }
+                type = type.GetGenericTypeDefinition();
+            }
+            return IsPartOf(typeof(T), type)
+                || (type.Namespace == "System.Collections.Generic" && type.Assembly == typeof(List<>).Assembly);
+        }
+
+        static bool IsPartOf(Type saved, Type type)
+        {
+            if (saved == type || (saved.IsGenericType && saved.GetGenericTypeDefinition() == type))
+            {
+                return true;
+            }
+            foreach (Type arg in saved.GetGenericArguments())
+            {
+                if (IsPartOf(arg, type))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
     }
 }

@@ -137,7 +137,7 @@ public class SelectCollectionManager : MonoBehaviour {
 
     public void ChangeCharaMaterial(bool _isUnlock)
     {
-        if (selectCharaType == CharaType.SAITOU &&
+        if (selectCharaType == CharaType.SAITOU ||
             selectCharaType == CharaType.TAKASHI)
         {
             if (_isUnlock)

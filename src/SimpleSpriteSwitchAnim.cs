@@ -52,10 +52,8 @@ public class SimpleSpriteSwitchAnim : MonoBehaviour {
 	/// </summary>
 	void Update () {
 		//====================アニメーション制御====================
-		anim_time += Time.deltaTime;							// 経過時間を増算
+		anim_time += is_time_scale ? TimeManager.DeltaTime : Time.deltaTime;	// 経過時間を増算
 
-		// Uses Time.deltaTime even when is_time_scale is set, so this animation keeps running
-		// while the game's TimeScale is paused.
 		if(anim_time >= list_anim_data[anim_idx].time){			// 経過時間が指定時間経過
 			anim_time = 0f;										// 経過時間を初期化
 			// Wraps back to the first entry; with times 0.2 and 0.3 the cycle lasts 0.5 seconds.

@@ -98,6 +98,7 @@ public class TransitionControl : UnityEngine.MonoBehaviour, IPointerDownHandler,
 
         foreach (var item in m_Transition)
         {
+            if (item == null) continue;
             // Only stores the state; the transition is applied by the separate evaluate call that
             // follows each event.
             item.UpdateSelectionState(selectionState);
@@ -110,6 +111,7 @@ public class TransitionControl : UnityEngine.MonoBehaviour, IPointerDownHandler,
     {
         foreach (var item in m_Transition)
         {
+            if (item == null) continue;
             item.EvaluateAndTransitionToSelectionState();
         }
     }

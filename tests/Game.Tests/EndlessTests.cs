@@ -22,5 +22,11 @@ public class EndlessTests
 		Assert.Contains("sprite: pause", play.Screen);
 		play.Do("press EndlessScene.Resume");
 		Assert.DoesNotContain("sprite: pause", play.Screen);
+
+		// A screenshot pauses for its flash, then play goes on, or the pause panel comes back.
+		play.Do("press EndlessScene.ScreenShotButtonDown", "frames 120");
+		Assert.False(Pauser.isPause);
+		play.Do("key Escape", "press EndlessScene.ScreenShotButtonDown", "frames 120");
+		Assert.Contains("sprite: pause", play.Screen);
 	}
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 using UnityEngine;
 using Xunit;
 
@@ -16,5 +17,9 @@ public class PrefsTests
 		Assert.Equal(list, PlayerPrefsUtility.LoadList<string>("prefsList"));
 		Assert.Equal(dict, PlayerPrefsUtility.LoadDict<string, int>("prefsDict"));
 		Assert.Empty(PlayerPrefsUtility.LoadList<string>("neverSaved"));
+
+		// A stored value that holds other types than the ones asked for is not read.
+		PlayerPrefsUtility.SaveList("prefsList", new List<System.DateTime> { System.DateTime.Now });
+		Assert.Throws<SerializationException>(() => PlayerPrefsUtility.LoadList<string>("prefsList"));
 	}
 }
