@@ -24,10 +24,10 @@ public class BoxcastTest : MonoBehaviour
 			return;
 
 		//線の一辺の長さを取得：boxキャストのサイズ
-		float distRate = this.transform.lossyScale.x * 0.35f;
+		float halfExtent = this.transform.lossyScale.x * 0.35f;
 
 		// Boxcastが何かに衝突
-		bool isHit = Physics.BoxCast(this.transform.position,Vector3.one*distRate,Vector3.down, out hit,this.transform.rotation);
+		bool isHit = Physics.BoxCast(this.transform.position,Vector3.one*halfExtent,Vector3.down, out hit,this.transform.rotation);
 
 		// With no hit, a fixed 100-unit ray is drawn; the cast itself uses an infinite distance.
 		// The half-extent is 0.35 times the x scale, and the drawn cube uses twice that as its
@@ -38,7 +38,7 @@ public class BoxcastTest : MonoBehaviour
 			Gizmos.DrawRay(this.transform.position ,Vector3.down * hit.distance);
 
 			// rayの交点のシルエットのDraw
-			Gizmos.DrawWireCube(this.transform.position + Vector3.down * hit.distance, Vector3.one*distRate*2);
+			Gizmos.DrawWireCube(this.transform.position + Vector3.down * hit.distance, Vector3.one*halfExtent*2);
 		}
 		else
 		{

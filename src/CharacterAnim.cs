@@ -118,7 +118,7 @@ public class CharacterAnim : MonoBehaviourExtension
 
 	}
 
-	public void SetAnim( CharacterAnim.Param _param, bool _is_bool = true, int _rnd_idx = -1 )
+	public void SetAnim( CharacterAnim.Param _param, bool _is_on = true, int _rnd_idx = -1 )
 	{
 		this.current_param = _param;
 
@@ -175,7 +175,7 @@ public class CharacterAnim : MonoBehaviourExtension
 					{
 						// Pair poses are numbered after both solo ranges: 24 slots for Saito, then
 						// 12 more, so pair clip 2 gives 2 + 24 + 12 = 38.
-						this.current_pose_idx = _pose_idx + 24 + 12;
+						this.current_pose_idx = _pose_idx + Define.POSE_SAITOU_NUM + Define.POSE_TAKASHI_NUM;
 					}
 				}
 			}
@@ -198,7 +198,7 @@ public class CharacterAnim : MonoBehaviourExtension
 							break;
 						case Character.Takashi:
 							// Takashi's poses follow Saito's 24 slots, so clip 5 gives 29.
-							this.current_pose_idx = _pose_idx + 24; 
+							this.current_pose_idx = _pose_idx + Define.POSE_SAITOU_NUM; 
 							break;
 						}
 					}
@@ -211,13 +211,13 @@ public class CharacterAnim : MonoBehaviourExtension
 
 		// Cleared on every call, then filled with the faces to pick from for this param.
 		this.list_face_param.Clear();
-		this.animator.SetBool( _set_param, _is_bool );
+		this.animator.SetBool( _set_param, _is_on );
 
 		if ( this.is_sub_char && this.sub_char_anim != null )
 		{
 			// Passes the index drawn here (or -1 for other params) so the partner plays the
 			// matching pose.
-			this.sub_char_anim.SetAnim( _param, _is_bool, _rnd_pose_idx );
+			this.sub_char_anim.SetAnim( _param, _is_on, _rnd_pose_idx );
 		}
 
 		switch( _param )
@@ -390,8 +390,8 @@ public class CharacterAnim : MonoBehaviourExtension
 	public void SetCostume( bool _is_wig = true )
 	{
 		// 90 draws of 100 keep texture 0; the other 10 pick any texture from index 1 on.
-		int _tex_idx = UnityEngine.Random.Range( 0, 100);
-		if ( _tex_idx < 90 )
+		int _tex_rand = UnityEngine.Random.Range( 0, 100);
+		if ( _tex_rand < 90 )
 		{
 			this.target_renderer.material.mainTexture = this.array_change_tex[0];
 		}
@@ -404,8 +404,8 @@ public class CharacterAnim : MonoBehaviourExtension
 		// with false.
 		if ( _is_wig && this.is_sub_char == false )
 		{
-			int _wig_idx = UnityEngine.Random.Range( 0, 100);
-			if ( _wig_idx < 10 )
+			int _wig_rand = UnityEngine.Random.Range( 0, 100);
+			if ( _wig_rand < 10 )
 			{
 				GameObject _obj_wig = null;
 				switch ( this.current_char )
@@ -444,7 +444,7 @@ public class CharacterAnim : MonoBehaviourExtension
 					this.obj_wig.vec_move = new Vector3( 0f,5f,14.7f * TimeManager.DeltaTime * ( -10f ) );
 					// Moving the wig under the character's parent lets it leave the head while the
 					// body keeps animating.
-					this.obj_wig.transform.parent = this.gameObject.transform.parent;
+					this.obj_wig.transform.parent = this.transform.parent;
 				}
 			}
 		}
@@ -454,7 +454,7 @@ public class CharacterAnim : MonoBehaviourExtension
 	{
 		if ( _is_default )
 		{
-			TransformExtension.SetLocalEulerAnglesY( this.obj_main_char_anim.transform, 90f );
+			this.obj_main_char_anim.transform.SetLocalEulerAnglesY( 90f );
 		}
 		else
 		{
@@ -470,7 +470,7 @@ public class CharacterAnim : MonoBehaviourExtension
 				_y = ( this.is_sub_char == false ) ? 180f : 0f;
 				break;
 			}
-			TransformExtension.SetLocalEulerAnglesY( this.obj_main_char_anim.transform, _y );
+			this.obj_main_char_anim.transform.SetLocalEulerAnglesY( _y );
 		}
 
 		// Unlike the other methods, this always forwards to the partner, whether or not this is a

@@ -63,7 +63,7 @@ public class CharacterManager : MonoBehaviourExtension {
 	/// Starts at the best rating, 2, and is only ever lowered, so the stage rating ends up as the
 	/// worst pose of the run.
 	/// </summary>
-	private int current_stage_rate	= 2;
+	private int current_stage_rate	= Define.RATE_EXCELLENT;
 	private int current_progress	= 0;
 
 	// 広告
@@ -88,9 +88,9 @@ public class CharacterManager : MonoBehaviourExtension {
 	/// </summary>
 	Vector2 PosEndScaffoldLeft {
 		get {
-			var _scale = obj_end_scaffold.transform.localPosition;
+			var _pos = obj_end_scaffold.transform.localPosition;
 			return new Vector2(
-				_scale.x + col_end_scaffold.center.x - col_end_scaffold.size.x/2,
+				_pos.x + col_end_scaffold.center.x - col_end_scaffold.size.x/2,
 				obj_end_scaffold.transform.localPosition.y + col_end_scaffold.center.y + col_end_scaffold.size.y/2);
 		}
 	}
@@ -100,8 +100,8 @@ public class CharacterManager : MonoBehaviourExtension {
 	/// </summary>
 	Vector2 PosEndScaffoldRight {
 		get {
-			var _scale = obj_end_scaffold.transform.localPosition;
-			return new Vector2(_scale.x + col_end_scaffold.center.x + col_end_scaffold.size.x/2,
+			var _pos = obj_end_scaffold.transform.localPosition;
+			return new Vector2(_pos.x + col_end_scaffold.center.x + col_end_scaffold.size.x/2,
 				               obj_end_scaffold.transform.localPosition.y + col_end_scaffold.center.y + col_end_scaffold.size.y/2);
 		}
 	}
@@ -382,27 +382,27 @@ public class CharacterManager : MonoBehaviourExtension {
 								} else {
 									switch( scene_main.game_mode ) {
 										case SceneMain.GameMode.Stage: {
-											int _pose_num = 0;
+											int _rate_num = Define.RATE_GOOD;
 											// Landing rating: ≤0.3 is excellent, ≤0.75 is great,
 											// anything farther is good. The excellent check comes
 											// second so that it overrides great.
 											if ( _scaffold_dis <= RATE_GREAT_DIS ) {
-												_pose_num = 1;
+												_rate_num = Define.RATE_GREAT;
 											}
 											if ( _scaffold_dis <= RATE_EXCELLENT_SCAFFOLD_DIS ) {
-												_pose_num = 2;
+												_rate_num = Define.RATE_EXCELLENT;
 											}
 
 											// Only a worse result lowers the stage rate. A great
 											// landing after an excellent ring leaves the rate at
 											// great.
-											if ( _pose_num < current_stage_rate ) {
-												current_stage_rate = _pose_num;
+											if ( _rate_num < current_stage_rate ) {
+												current_stage_rate = _rate_num;
 											}
 
 											GameObject _pose_effect = null;
-											switch ( _pose_num ) {
-												case 0: {
+											switch ( _rate_num ) {
+												case Define.RATE_GOOD: {
 													// good
 													_pose_effect = Instantiate( prefab_ef_good );
 													_pose_effect.transform.parent = root_ui_anchor.transform;
@@ -420,7 +420,7 @@ public class CharacterManager : MonoBehaviourExtension {
 															break;
 													}
 												} break;
-												case 1: {
+												case Define.RATE_GREAT: {
 													// great
 													_pose_effect = Instantiate( prefab_ef_great );
 													_pose_effect.transform.parent = root_ui_anchor.transform;
@@ -438,7 +438,7 @@ public class CharacterManager : MonoBehaviourExtension {
 															break;
 													}
 												} break;
-												case 2: {
+												case Define.RATE_EXCELLENT: {
 													// excellent
 													_pose_effect = Instantiate( prefab_ef_excellent );
 													_pose_effect.transform.parent = root_ui_anchor.transform;
@@ -515,18 +515,18 @@ public class CharacterManager : MonoBehaviourExtension {
 												_effect_ob.transform.parent = camera_tk2d.transform;
 												var _ef_script = _effect_ob.GetComponent<EffectChallengeScore>();
 
-												int _rate_num = 0;
+												int _rate_num = Define.RATE_GOOD;
 												if ( _scaffold_dis <= RATE_GREAT_DIS ) {
-													_rate_num = 1;
+													_rate_num = Define.RATE_GREAT;
 												}
 												if ( _scaffold_dis <= RATE_EXCELLENT_SCAFFOLD_DIS ) {
-													_rate_num = 2;
+													_rate_num = Define.RATE_EXCELLENT;
 												}
 												_ef_script.Set(_rate_num, current_ring_score);
 
 												GameObject _pose_effect = null;
 												switch ( _rate_num ) {
-													case 0: {
+													case Define.RATE_GOOD: {
 														// good
 														_pose_effect = Instantiate(prefab_ef_good);
 														_pose_effect.transform.parent = root_ui_anchor.transform;
@@ -544,7 +544,7 @@ public class CharacterManager : MonoBehaviourExtension {
 																break;
 														}
 													} break;
-													case 1: {
+													case Define.RATE_GREAT: {
 														// great
 														_pose_effect = Instantiate(prefab_ef_great);
 														_pose_effect.transform.parent = root_ui_anchor.transform;
@@ -562,7 +562,7 @@ public class CharacterManager : MonoBehaviourExtension {
 																break;
 														}
 													} break;
-													case 2: {
+													case Define.RATE_EXCELLENT: {
 														// excellent
 														_pose_effect = Instantiate(prefab_ef_excellent);
 														_pose_effect.transform.parent = root_ui_anchor.transform;
@@ -590,7 +590,7 @@ public class CharacterManager : MonoBehaviourExtension {
 												// next leg.
 												scene_main.CurrentScore += current_ring_score;
 												current_ring_score = 0;
-												current_stage_rate = 2;
+												current_stage_rate = Define.RATE_EXCELLENT;
 
 												char_anim_jumper.SetAnim(CharacterAnim.Param.GoLanding);											
 												char_anim_jumper.SetAnim(CharacterAnim.Param.GoClear);
@@ -808,10 +808,6 @@ public class CharacterManager : MonoBehaviourExtension {
 				if ( state != State.Landing ) {
 					if ( _is_landing == true ) {
 						// 横滑判定
-						Vector3 _half_extents = new Vector3(obj_jumper.transform.lossyScale.x*0.3f * 0.5f,
-															obj_jumper.transform.lossyScale.y*0.7f * 0.5f,
-															obj_jumper.transform.lossyScale.x*0.3f * 0.5f);
-						Vector3 p1 = new Vector3(obj_jumper.transform.position.x - 0.3f, obj_jumper.transform.position.y+0.6f, obj_jumper.transform.position.z);
 						bool right_hit	= IsHitRight();
 						bool left_hit	= false;
 						bool top_hit	= false;
@@ -865,7 +861,6 @@ public class CharacterManager : MonoBehaviourExtension {
 						}
 
 						if ( right_hit == false ) {
-							p1 = new Vector3(obj_jumper.transform.position.x + 0.3f, obj_jumper.transform.position.y+0.6f, obj_jumper.transform.position.z);
 							left_hit = IsHitLeft();
 							if ( left_hit == true ) {
 								if ( hit.transform.gameObject.name.Contains("Needle") == true ) {
@@ -1034,10 +1029,10 @@ public class CharacterManager : MonoBehaviourExtension {
 							break;
 						case CharacterAnim.Character.Takashi:
 							// 1 to 3, used the same way as the other character's pick.
-							var _idx2 = UnityEngine.Random.Range(1, 4);
-							var _se_names2 = new string[] {"fall_3", "fall_4", "fall_5"};
-							_text_ef = Instantiate( Resources.Load("textEffect_takashi_drop_"+_idx2.ToString("000")) ) as GameObject;
-							SingletonMonoBehaviour<AudioManager>.Instance.PlaySE(_se_names2[_idx2-1]);
+							var _idx_takashi = UnityEngine.Random.Range(1, 4);
+							var _se_names_takashi = new string[] {"fall_3", "fall_4", "fall_5"};
+							_text_ef = Instantiate( Resources.Load("textEffect_takashi_drop_"+_idx_takashi.ToString("000")) ) as GameObject;
+							SingletonMonoBehaviour<AudioManager>.Instance.PlaySE(_se_names_takashi[_idx_takashi-1]);
 							break;
 					}
 
@@ -1194,7 +1189,6 @@ public class CharacterManager : MonoBehaviourExtension {
 			}
 				break;
 			case State.Landing: {
-				float _camera_y = obj_jumper.transform.localPosition.y+(pos_camera_offset_main.y/2);
 				Vector3 _main_camera_pos = new Vector3(obj_jumper.transform.localPosition.x + (pos_camera_offset_main.x / 2),
 													   obj_jumper.transform.localPosition.y + (pos_camera_offset_main.y / 2),
 													   obj_jumper.transform.localPosition.z + pos_camera_offset_main.z);
@@ -1235,34 +1229,33 @@ public class CharacterManager : MonoBehaviourExtension {
 		// The drag fraction is tripled, then capped at full length. For example, a drag of 20% of
 		// the width at default zoom gives 150 × 0.6 = 90, so x = 1 + 90 × 0.025 = 3.25. At the
 		// caps, x tops out at 4.75 and y at 14.5. A negative drag is not floored.
-		float _px2 = TOUCH_X_LENGTH_MAX * camera_length * ( _px * 3 );
-		float _py2 = TOUCH_Y_LENGTH_MAX * camera_length * ( _py * 3 );
+		float _pull_x = TOUCH_X_LENGTH_MAX * camera_length * ( _px * 3 );
+		float _pull_y = TOUCH_Y_LENGTH_MAX * camera_length * ( _py * 3 );
 
-		if ( _px2 >= TOUCH_X_LENGTH_MAX*camera_length ) { _px2 = TOUCH_X_LENGTH_MAX*camera_length; }
-		if ( _py2 >= TOUCH_Y_LENGTH_MAX*camera_length ) { _py2 = TOUCH_Y_LENGTH_MAX*camera_length; }
+		if ( _pull_x >= TOUCH_X_LENGTH_MAX*camera_length ) { _pull_x = TOUCH_X_LENGTH_MAX*camera_length; }
+		if ( _pull_y >= TOUCH_Y_LENGTH_MAX*camera_length ) { _pull_y = TOUCH_Y_LENGTH_MAX*camera_length; }
 
-		pull_len.x = 1.0f + _px2*POWER_MAG_X;
-		pull_len.y = 1.0f + _py2*POWER_MAG_Y;
+		pull_len.x = 1.0f + _pull_x*POWER_MAG_X;
+		pull_len.y = 1.0f + _pull_y*POWER_MAG_Y;
 		
 		// wind_move only accumulates here. The jump itself takes wind from GimmickManager
 		// directly.
 		wind_move.x += SingletonMonoBehaviour<GimmickManager>.Instance.wind_horizontal*0.005f;
 		wind_move.y += SingletonMonoBehaviour<GimmickManager>.Instance.wind_vertical*0.005f;
 
-		jump_move.x = 1.0f + _px2*POWER_MAG_X;
-		jump_move.y = 1.0f + _py2*POWER_MAG_Y;
+		jump_move.x = 1.0f + _pull_x*POWER_MAG_X;
+		jump_move.y = 1.0f + _pull_y*POWER_MAG_Y;
 
 		// The jumper is temporarily parented to the 3D root so its localPosition shares a space
 		// with the dot positions. The original parent is restored at the end.
 		var parent = obj_jumper.transform.parent;
 		obj_jumper.transform.parent = scene_main.root_create_3d.transform;
 
-		float _offset_x = obj_jumper.transform.localPosition.x;
-        float _offset_y = obj_jumper.transform.localPosition.y;
+		float _point_x = obj_jumper.transform.localPosition.x;
+        float _point_y = obj_jumper.transform.localPosition.y;
 
-		float _x = pull_len.x;
-        float _y = jump_move.y;
-        const float gravity = 14.7f;
+		float _vel_x = pull_len.x;
+        float _vel_y = jump_move.y;
 
         List<Vector3> pointList = new List<Vector3>();
 
@@ -1272,21 +1265,21 @@ public class CharacterManager : MonoBehaviourExtension {
 
         // point_start shifts the first sample slightly each frame, wrapping at point_interval, so
         // the dots appear to crawl along the arc.
-        _offset_x += _x * this.point_start;
-        _offset_y += _y * this.point_start;
-        _y -= gravity * this.point_start;
+        _point_x += _vel_x * this.point_start;
+        _point_y += _vel_y * this.point_start;
+        _vel_y -= DOWN_GRAVITY * this.point_start;
 
         while (true) {
             // Same step order as Jumping: move, then apply gravity, in 0.05 s steps.
-            _offset_x += _x * this.point_interval;
-            _offset_y += _y * this.point_interval;
-            _y -= gravity * this.point_interval;
+            _point_x += _vel_x * this.point_interval;
+            _point_y += _vel_y * this.point_interval;
+            _vel_y -= DOWN_GRAVITY * this.point_interval;
 
-            if (_offset_y < -2f) {
+            if (_point_y < -2f) {
 	            break;
             }
      
-     		pointList.Add(new Vector3(_offset_x, _offset_y));
+     		pointList.Add(new Vector3(_point_x, _point_y));
         }
 
         int _counter = 0;
@@ -1345,24 +1338,24 @@ public class CharacterManager : MonoBehaviourExtension {
 		// Measures from points 0.15 left and right of the ring center to a point 0.6 above the
 		// jumper's feet, and uses the farther one. A pose is only excellent if both sides are
 		// within 0.35.
-		float len		= GetDistance(_collider.gameObject.transform.localPosition.x-0.15f, _collider.gameObject.transform.localPosition.y, obj_jumper.transform.localPosition.x, obj_jumper.transform.localPosition.y+0.6f);
-		float len_2		= GetDistance(_collider.gameObject.transform.localPosition.x+0.15f, _collider.gameObject.transform.localPosition.y, obj_jumper.transform.localPosition.x, obj_jumper.transform.localPosition.y+0.6f);
-		float len_max	= len > len_2 ? len : len_2;
-		int _pose_num	= 0;
+		float len_left		= GetDistance(_collider.gameObject.transform.localPosition.x-0.15f, _collider.gameObject.transform.localPosition.y, obj_jumper.transform.localPosition.x, obj_jumper.transform.localPosition.y+0.6f);
+		float len_right		= GetDistance(_collider.gameObject.transform.localPosition.x+0.15f, _collider.gameObject.transform.localPosition.y, obj_jumper.transform.localPosition.x, obj_jumper.transform.localPosition.y+0.6f);
+		float len_max	= len_left > len_right ? len_left : len_right;
+		int _rate_num	= Define.RATE_GOOD;
 		if ( len_max <= RATE_GREAT_DIS ) {
-			_pose_num = 1;
+			_rate_num = Define.RATE_GREAT;
 		}
 		if ( len_max <= RATE_EXCELLENT_RING_DIS ) {
-			_pose_num = 2;
+			_rate_num = Define.RATE_EXCELLENT;
 		}
-		if ( _pose_num < current_stage_rate ) {
-			current_stage_rate = _pose_num;
+		if ( _rate_num < current_stage_rate ) {
+			current_stage_rate = _rate_num;
 		}
 
 		GameObject _pose_effect = null;
 		GameObject _pose_effect_back = null;
-		switch ( _pose_num ) {
-			case 0: {
+		switch ( _rate_num ) {
+			case Define.RATE_GOOD: {
 				// good
 				_pose_effect = Instantiate( prefab_ef_good );
 				_pose_effect.transform.parent = root_ui_anchor.transform;
@@ -1371,7 +1364,7 @@ public class CharacterManager : MonoBehaviourExtension {
 				_pose_effect_back = Instantiate( prefab_ef_pose_back_blue );
 				_pose_effect_back.transform.parent = scene_main.camera_3d.transform;
 			} break;
-			case 1: {
+			case Define.RATE_GREAT: {
 				// great
 				_pose_effect = Instantiate( prefab_ef_great );
 				_pose_effect.transform.parent = root_ui_anchor.transform;
@@ -1380,7 +1373,7 @@ public class CharacterManager : MonoBehaviourExtension {
 				_pose_effect_back = Instantiate( prefab_ef_pose_back_green );
 				_pose_effect_back.transform.parent = scene_main.camera_3d.transform;
 			} break;
-			case 2: {
+			case Define.RATE_EXCELLENT: {
 				// excellent
 				_pose_effect = Instantiate( prefab_ef_excellent );
 				_pose_effect.transform.parent = root_ui_anchor.transform;
@@ -1444,7 +1437,7 @@ public class CharacterManager : MonoBehaviourExtension {
 			if ( char_anim_jumper.is_sub_char ) {
 				var _name_pose = new string[]{"pose_36","pose_37","pose_38","pose_39"};
 				// Sub-character pose indices start at 36, so they map to the four voices 0 to 3.
-				SingletonMonoBehaviour<AudioManager>.Instance.PlaySE(_name_pose[char_anim_jumper.CurrentPoseIdx-24-12]);
+				SingletonMonoBehaviour<AudioManager>.Instance.PlaySE(_name_pose[char_anim_jumper.CurrentPoseIdx-Define.POSE_SAITOU_NUM-Define.POSE_TAKASHI_NUM]);
 			} else {
 				switch ( char_anim_jumper.CurrentCharacter ) {
 					case CharacterAnim.Character.Saito: {
@@ -1492,7 +1485,7 @@ public class CharacterManager : MonoBehaviourExtension {
 							"pose_35"
 						};
 						// This character's pose indices run from 24 to 35.
-						SingletonMonoBehaviour<AudioManager>.Instance.PlaySE(_name_pose[char_anim_jumper.CurrentPoseIdx-24]);
+						SingletonMonoBehaviour<AudioManager>.Instance.PlaySE(_name_pose[char_anim_jumper.CurrentPoseIdx-Define.POSE_SAITOU_NUM]);
 					} break;
 				}
 			}
@@ -1508,7 +1501,7 @@ public class CharacterManager : MonoBehaviourExtension {
 				_pose_name_obj = Instantiate(Resources.Load("imitaticeSound_"+(UnityEngine.Random.Range(0,4)+1).ToString("000"))) as GameObject;
 			} else if ( char_anim_jumper.is_sub_char ) {
 				// ペットネーム
-				_pose_name_obj = Instantiate(Resources.Load("textEffect_pair_"+(char_anim_jumper.CurrentPoseIdx-36+1).ToString("000"))) as GameObject;
+				_pose_name_obj = Instantiate(Resources.Load("textEffect_pair_"+(char_anim_jumper.CurrentPoseIdx-Define.POSE_SAITOU_NUM-Define.POSE_TAKASHI_NUM+1).ToString("000"))) as GameObject;
 			} else {
 				switch ( char_anim_jumper.CurrentCharacter ) {
 					case CharacterAnim.Character.Saito: {
@@ -1517,7 +1510,7 @@ public class CharacterManager : MonoBehaviourExtension {
 					} break;
 					case CharacterAnim.Character.Takashi: {
 						// 荘司
-						_pose_name_obj = Instantiate(Resources.Load("textEffect_takashi_"+(char_anim_jumper.CurrentPoseIdx-24+1).ToString("000"))) as GameObject;
+						_pose_name_obj = Instantiate(Resources.Load("textEffect_takashi_"+(char_anim_jumper.CurrentPoseIdx-Define.POSE_SAITOU_NUM+1).ToString("000"))) as GameObject;
 					} break;
 				}
 			}
@@ -1565,8 +1558,7 @@ public class CharacterManager : MonoBehaviourExtension {
 	}
 
 	protected float GetDistance (float x, float y, float x2, float y2) {
-		float distance = Mathf.Sqrt((x2 - x) * (x2 - x) + (y2 - y) * (y2 - y));
-		return distance;
+		return Mathf.Sqrt((x2 - x) * (x2 - x) + (y2 - y) * (y2 - y));
 	}
 
 	public float GetAngle(Vector3 _a, Vector3 _b) {
@@ -1590,9 +1582,9 @@ public class CharacterManager : MonoBehaviourExtension {
 		char_anim_jumper.SetAnim(CharacterAnim.Param.Wink);
 
 		// Dot size tracks the camera distance. At the default z they are scaled 0.25.
-		float _camera_dis_len = ( camera_main.transform.localPosition.z / CAMERA_DEF_Z ) * 0.25f;
+		float _dot_scale = ( camera_main.transform.localPosition.z / CAMERA_DEF_Z ) * 0.25f;
 		foreach(MeshRenderer _mesh in array_mesh_move) {
-			_mesh.transform.SetLocalScale(_camera_dis_len, _camera_dis_len, _camera_dis_len);
+			_mesh.transform.SetLocalScale(_dot_scale, _dot_scale, _dot_scale);
 		}
 
 		// The camera-to-jumper offset is recorded before the camera is moved back, so follow
@@ -1633,7 +1625,7 @@ public class CharacterManager : MonoBehaviourExtension {
 			is_ad_retry = true;
 			current_ring_num = 0;
 			current_ring_score = 0;
-			current_stage_rate = 2;
+			current_stage_rate = Define.RATE_EXCELLENT;
 			scene_main.RefreshRing();
 
 			// カメラ移動

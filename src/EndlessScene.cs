@@ -78,11 +78,11 @@ public class EndlessScene : MonoBehaviour
         StageData data = obj.GetComponent<StageData>();
         obj.transform.localPosition = Vector3.zero;
 
-        int mat = (int)data.floorType;
+        int floorIndex = (int)data.floorType;
         // This writes the shared material asset, so the colour stays on that material for any
         // other renderer that uses it.
-        mFloorMat[mat].color = data.GetFloorColor();
-        mFloorMesh.GetComponent<Renderer>().material = mFloorMat[mat];
+        mFloorMat[floorIndex].color = data.GetFloorColor();
+        mFloorMesh.GetComponent<Renderer>().material = mFloorMat[floorIndex];
 
         // The BGM level only changes when BGM is switched on; a stage without BGM drops it to 0.01
         // rather than 0.

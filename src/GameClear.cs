@@ -53,7 +53,7 @@ public class GameClear : MonoBehaviour {
 			if(i == 1){
 				// Example: stage 5 gives group start 3, so only stage 5 runs the check, on entries
 				// 3 through 5.
-				int checkStageNo = Mathf.FloorToInt(GameManager.Instance.selectStageNo / 3);
+				int checkStageNo = GameManager.Instance.selectStageNo / 3;
 				checkStageNo = checkStageNo * 3;
 				if(checkStageNo + 2 == GameManager.Instance.selectStageNo){
 					int unlockCount = 0;

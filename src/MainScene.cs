@@ -97,13 +97,13 @@ public class MainScene : MonoBehaviour {
 			return;
 		
 		foreach (Touch touch in Input.touches) {
-			int getFingerId = touch.fingerId;
+			int fingerId = touch.fingerId;
 			 
 			// Only finger ids 0 and 1 fit mTouchInfo, and the loop ends at the first higher id.
-			if (getFingerId >= 2)
+			if (fingerId >= 2)
 				break;
 
-			mTouchInfo [getFingerId] = touch;
+			mTouchInfo [fingerId] = touch;
 			int ownerButtonNo;
 			if (touch.position.x > Screen.width / 2.0f) {
 				ownerButtonNo = 0;
@@ -252,18 +252,18 @@ public class MainScene : MonoBehaviour {
 
 		// The key is for the next stage, so clearing stage n unlocks n+1; example: stage 4 gives
 		// the suffix "005".
-		string isUnlockKey = Define.SAVE_STAGE_ISUNLOCK + (GameManager.Instance.selectStageNo + 1).ToString ("000");
+		string nextUnlockKey = Define.SAVE_STAGE_ISUNLOCK + (GameManager.Instance.selectStageNo + 1).ToString ("000");
 
 		// Read before the write just below, so it is true only on the first clear.
-		bool isFirstClear = PlayerPrefs.GetInt (isUnlockKey, 0) == 0;
+		bool isFirstClear = PlayerPrefs.GetInt (nextUnlockKey, 0) == 0;
 		bool checkMove = false;
 		bool isCheckTime = false;
-		PlayerPrefs.SetInt (isUnlockKey, 1);
-		int  checkNowReviewCount = PlayerPrefs.GetInt("SAVE_REVIEW_COUNT", 0) + 1;
-		PlayerPrefs.SetInt("SAVE_REVIEW_COUNT", checkNowReviewCount);
+		PlayerPrefs.SetInt (nextUnlockKey, 1);
+		int  checkNowReviewCount = PlayerPrefs.GetInt(Define.SAVE_REVIEW_COUNT, 0) + 1;
+		PlayerPrefs.SetInt(Define.SAVE_REVIEW_COUNT, checkNowReviewCount);
 		// The review prompt shows on the 5th clear and then on every 10th.
-		if(PlayerPrefs.GetInt("SAVE_REVIEW_COUNT") == 5 
-		   || PlayerPrefs.GetInt("SAVE_REVIEW_COUNT") % 10 == 0){
+		if(PlayerPrefs.GetInt(Define.SAVE_REVIEW_COUNT) == 5 
+		   || PlayerPrefs.GetInt(Define.SAVE_REVIEW_COUNT) % 10 == 0){
 			AdManager.Instance.ShowReviewDialog();
 			
 		}

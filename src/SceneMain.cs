@@ -199,8 +199,8 @@ public class SceneMain : MonoBehaviourExtension
     {
       case "space_":
         // Space stages leave out the fire ring.
-        string[] no_star = { "star", "rainbow", "heart", "crystal", };
-        str_ring = "Ring_" + no_star[Random.Range(0, no_star.Length)] + "_";
+        string[] no_fire = { "star", "rainbow", "heart", "crystal", };
+        str_ring = "Ring_" + no_fire[Random.Range(0, no_fire.Length)] + "_";
         break;
       default:
         string[] all = { "star", "rainbow", "heart", "fire", "crystal", };
@@ -214,8 +214,8 @@ public class SceneMain : MonoBehaviourExtension
       if (data.move_type != Gimmick.MoveType.None)
       {
         // If any ring in the stage moves, every ring in the stage uses the star or heart type.
-        string[] str_tmp = { "star", "heart" };
-        str_ring = "Ring_" + str_tmp[Random.Range(0, str_tmp.Length)] + "_";
+        string[] moving_types = { "star", "heart" };
+        str_ring = "Ring_" + moving_types[Random.Range(0, moving_types.Length)] + "_";
         break;
       }
     }
@@ -516,8 +516,8 @@ public class SceneMain : MonoBehaviourExtension
           switch (str_stage)
           {
             case "space_":
-              string[] no_star = { "star", "rainbow", "heart", "crystal", };
-              str_ring = "Ring_" + no_star[Random.Range(0, no_star.Length)] + "_";
+              string[] no_fire = { "star", "rainbow", "heart", "crystal", };
+              str_ring = "Ring_" + no_fire[Random.Range(0, no_fire.Length)] + "_";
               break;
             default:
               string[] all = { "star", "rainbow", "heart", "fire", "crystal", };
@@ -530,8 +530,8 @@ public class SceneMain : MonoBehaviourExtension
             StageDataObject.tag_RingData data = current_stage_data.list_ring[i];
             if (data.move_type != Gimmick.MoveType.None)
             {
-              string[] str_tmp = { "star", "heart" };
-              str_ring = "Ring_" + str_tmp[Random.Range(0, str_tmp.Length)] + "_";
+              string[] moving_types = { "star", "heart" };
+              str_ring = "Ring_" + moving_types[Random.Range(0, moving_types.Length)] + "_";
               break;
             }
           }
@@ -623,7 +623,7 @@ public class SceneMain : MonoBehaviourExtension
     bool is_pair = false;
 
     float[] probs = { 60, 30, 10 };
-    float[] probs2 = { 65, 35 };
+    float[] pair_probs = { 65, 35 };
 
 
     // Result of the weights: 60% a solo "saitou", 30% a solo "takashi", 10% a pair. A pair is then
@@ -640,8 +640,8 @@ public class SceneMain : MonoBehaviourExtension
       case 2:
         is_pair = true;
         //set appropriate boolean
-        int chosen2 = (int)Choose(probs2);
-        if (chosen2 == 1)
+        int pair_index = (int)Choose(pair_probs);
+        if (pair_index == 1)
           is_takashi = true;
         break;
     }
@@ -919,10 +919,9 @@ public class SceneMain : MonoBehaviourExtension
     }
     GameObject obj_char = GameObject.Instantiate(Resources.Load(str_char)) as GameObject;
     obj_char.transform.parent = root_create_3d.transform;
-    Transform tran_char = obj_char.transform;
     // The jumper stands on the top face of the start scaffold's collider: position y + collider
     // centre y + half the collider height.
-    tran_char.SetLocalPosition(
+    obj_char.transform.SetLocalPosition(
       obj_start.transform.localPosition.x + bc_start.center.x,
       obj_start.transform.localPosition.y + bc_start.center.y + bc_start.size.y / 2,
       -0.5f);
@@ -976,8 +975,8 @@ public class SceneMain : MonoBehaviourExtension
     switch (str_stage)
     {
       case "space_":
-        string[] no_star = { "star", "rainbow", "heart", "crystal", };
-        str_ring = "Ring_" + no_star[Random.Range(0, no_star.Length)] + "_";
+        string[] no_fire = { "star", "rainbow", "heart", "crystal", };
+        str_ring = "Ring_" + no_fire[Random.Range(0, no_fire.Length)] + "_";
         break;
       default:
         string[] all = { "star", "rainbow", "heart", "fire", "crystal", };
@@ -992,8 +991,8 @@ public class SceneMain : MonoBehaviourExtension
       StageDataObject.tag_RingData data = current_stage_data.list_ring[i];
       if (data.move_type != Gimmick.MoveType.None)
       {
-        string[] str_tmp = { "star", "heart" };
-        str_ring = "Ring_" + str_tmp[Random.Range(0, str_tmp.Length)] + "_";
+        string[] moving_types = { "star", "heart" };
+        str_ring = "Ring_" + moving_types[Random.Range(0, moving_types.Length)] + "_";
         break;
       }
     }
@@ -1328,7 +1327,7 @@ public class SceneMain : MonoBehaviourExtension
     {
       SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("gameover", 0f);
       SingletonMonoBehaviour<AudioManager>.Instance.StopBGM();
-      obj_result_gameover.gameObject.SetActive(true);
+      obj_result_gameover.SetActive(true);
     }
   }
 
