@@ -662,9 +662,9 @@ public class AdManager : MonoBehaviour
 	{
 		// The dialog is parented under the tk2d camera's anchor and placed at z = 5 so it sits in
 		// front along that camera's view.
-		GameObject tkCamera = GameObject.Find("tk2dCamera/MainAnchor");
-		GameObject dialog = GameObject.Instantiate(this.mNotMovieDialog) as GameObject;
-		dialog.transform.SetParent(tkCamera.transform);
+		GameObject mainAnchor = GameObject.Find("tk2dCamera/MainAnchor");
+		GameObject dialog = GameObject.Instantiate(this.mNotMovieDialog);
+		dialog.transform.SetParent(mainAnchor.transform);
 		dialog.transform.localPosition = new Vector3(0.0f, 0.0f, 5.0f);
 		
 	}

@@ -67,9 +67,7 @@ public class CollectionScene : SingletonMonoBehaviour<CollectionScene> {
 
     void Init()
     {
-        int no = PlayerPrefs.GetInt(Define.SAVE_SELECT_STAGE, 0);
-
-        mBeforePageNo = no;
+        mBeforePageNo = PlayerPrefs.GetInt(Define.SAVE_SELECT_STAGE, 0);
         SingletonMonoBehaviour<AudioManager>.Instance.PlayBGM("Collection",0.9f);
         mStageSelectPanel.SetActive(true);
 
@@ -189,15 +187,15 @@ public class CollectionScene : SingletonMonoBehaviour<CollectionScene> {
 
         if (!isAnimation)
         {
-            if (_no < 24)
+            if (_no < Define.POSE_SAITOU_NUM)
             {
                 selectCollectionManager.ChangeCharaType(SelectCollectionManager.CharaType.SAITOU);
             }
-            else if (_no >= 24 && _no < 36)
+            else if (_no >= Define.POSE_SAITOU_NUM && _no < Define.POSE_SAITOU_NUM + Define.POSE_TAKASHI_NUM)
             {
                 selectCollectionManager.ChangeCharaType(SelectCollectionManager.CharaType.TAKASHI);
             }
-            else if (_no >= 36)
+            else if (_no >= Define.POSE_SAITOU_NUM + Define.POSE_TAKASHI_NUM)
             {
                 selectCollectionManager.ChangeCharaType(SelectCollectionManager.CharaType.PAIR, _no);
             }

@@ -17,18 +17,17 @@ public class LocalizeUIImage : LocalizeUI
 
     public override void OnLocalize(int languagenum = 0)
     {
-        Sprite n = SelectSp(languagenum);
-        m_Target.SetSprite(n);
+        m_Target.SetSprite(SelectSp(languagenum));
         // Resizes to the chosen sprite, so JP and EN sprites may differ in size.
         m_Target.SetNativeSize();
     }
 
     private Sprite SelectSp(int _langnum)
     {
-        Sprite n = Image_JP;
+        Sprite sprite = Image_JP;
         // Any value other than 1 falls back to the Japanese sprite.
-        if (_langnum == 1) n = Image_EN;
+        if (_langnum == 1) sprite = Image_EN;
 
-        return n;
+        return sprite;
     }
 }

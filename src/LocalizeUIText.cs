@@ -18,16 +18,15 @@ public class LocalizeUIText : LocalizeUI
 
     public override void OnLocalize(int languagenum = 0)
     {
-        string n = SelectText(languagenum);
-        m_Target.text = n;
+        m_Target.text = SelectText(languagenum);
         m_Target.SetNativeSize();
     }
 
     private string SelectText(int _langnum)
     {
-        string n = Text_JP;
+        string text = Text_JP;
         // Any value other than 1 falls back to the Japanese text.
-        if (_langnum == 1) n = TEXT_EN;
-        return n;
+        if (_langnum == 1) text = TEXT_EN;
+        return text;
     }
 }

@@ -147,12 +147,12 @@ public class ResultChallenge : MonoBehaviourExtension
 		//広告表示
 		AdManager.Instance.ShowInterstitial(1);
 
-		iTween.MoveTo(layout_highscore, iTween.Hash(new object[]{
+		iTween.MoveTo(layout_highscore, iTween.Hash(
 			"y", 0f,
 			"islocal", true,
 			"time", 0.6f,
 			"easeType", iTween.EaseType.linear
-		}));
+		));
 
 		// Shows the stored best before any comparison; this class never writes the saved score, so
 		// it reads the value as it was before this run.
@@ -161,16 +161,16 @@ public class ResultChallenge : MonoBehaviourExtension
 		// Strictly greater, so tying the best score gets the normal colours and voice lines.
 		if (_score > PlayerPrefs.GetInt(Define.SAVE_ENDLESS_SCORE, 0))
 		{
-			GameObject temp = GameObject.Instantiate(prefab_ef_score_highscore) as GameObject;
-			temp.transform.parent = transform;
-			temp.transform.parent = transform;
+			GameObject highscoreEffect = GameObject.Instantiate(prefab_ef_score_highscore);
+			highscoreEffect.transform.parent = transform;
+			highscoreEffect.transform.parent = transform;
 			// Parenting keeps world position, so the prefab's local position is copied across
 			// again to place the effect where it was authored.
-			temp.transform.SetLocalPosition(prefab_ef_score_highscore.transform.localPosition.x, prefab_ef_score_highscore.transform.localPosition.y, prefab_ef_score_highscore.transform.localPosition.z);
+			highscoreEffect.transform.SetLocalPosition(prefab_ef_score_highscore.transform.localPosition.x, prefab_ef_score_highscore.transform.localPosition.y, prefab_ef_score_highscore.transform.localPosition.z);
 
-			GameObject temp2 = GameObject.Instantiate(prefab_ef_score_newrecord) as GameObject;
-			temp2.transform.parent = transform;
-			temp2.transform.SetLocalPosition(prefab_ef_score_newrecord.transform.localPosition.x, prefab_ef_score_newrecord.transform.localPosition.y, prefab_ef_score_newrecord.transform.localPosition.z);
+			GameObject newRecordEffect = GameObject.Instantiate(prefab_ef_score_newrecord);
+			newRecordEffect.transform.parent = transform;
+			newRecordEffect.transform.SetLocalPosition(prefab_ef_score_newrecord.transform.localPosition.x, prefab_ef_score_newrecord.transform.localPosition.y, prefab_ef_score_newrecord.transform.localPosition.z);
 			SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("start_ready"); 
 
 			//人物画像

@@ -102,8 +102,8 @@ public class ResultClear : MonoBehaviourExtension
 				break;
 			case CharacterAnim.Character.Takashi:
 				result_chara_data.SetSprite(sp_char, ResultCharaData.CHAR_TYPE.CLEAR_TAKASHI);
-				string[] tirtle_se= new string[]{ "clear_0", "clear_3"};
-				SingletonMonoBehaviour<AudioManager>.Instance.PlaySE(tirtle_se [Random.Range(0, tirtle_se.Length)]); 
+				string[] clear_se_takashi= new string[]{ "clear_0", "clear_3"};
+				SingletonMonoBehaviour<AudioManager>.Instance.PlaySE(clear_se_takashi [Random.Range(0, clear_se_takashi.Length)]); 
 				break;
 			}
 		}
@@ -155,9 +155,9 @@ public class ResultClear : MonoBehaviourExtension
 
 		// The star count picks its effect prefab by index, so it must be from 1 up to
 		// prefab_ef_star.Length; 0 would index -1.
-		GameObject temp = GameObject.Instantiate(prefab_ef_star[current_star_num - 1]) as GameObject;
-		temp.transform.parent = transform;
-		temp.transform.localPosition = prefab_ef_star[current_star_num - 1].transform.localPosition;
+		GameObject starEffect = GameObject.Instantiate(prefab_ef_star[current_star_num - 1]);
+		starEffect.transform.parent = transform;
+		starEffect.transform.localPosition = prefab_ef_star[current_star_num - 1].transform.localPosition;
 
 		// Next is greyed out and disabled on the last stage or when the following stage is not
 		// released, so OnClickNext cannot go past either limit.
@@ -185,9 +185,9 @@ public class ResultClear : MonoBehaviourExtension
 	/// Starts the star particles and their light after a delay so the effects can be staggered;
 	/// both arrays need an entry at _no.
 	/// </summary>
-	IEnumerator _PlayScoreStarEffect(int _no,float _watiTime)
+	IEnumerator _PlayScoreStarEffect(int _no,float _waitTime)
 	{
-		yield return new WaitForSeconds(_watiTime);
+		yield return new WaitForSeconds(_waitTime);
 		ef_star_score[_no].Play();
 		ef_star_light[_no].Play();
 	}

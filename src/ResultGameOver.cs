@@ -63,7 +63,7 @@ public class ResultGameOver : MonoBehaviourExtension
                 ResultCharaData.CHAR_TYPE.GAMEOVER_COMBI, -1);
 
             //ゲームオーバーSE
-            string[] gameover_se2 =
+            string[] gameover_se_combi =
             {
                 "gameover_8",
                 "gameover_9",
@@ -71,7 +71,7 @@ public class ResultGameOver : MonoBehaviourExtension
             };
             // Random.Range with int arguments excludes the upper bound, so passing Length picks
             // any index from 0 to Length - 1 without going out of range.
-            SingletonMonoBehaviour<AudioManager>.Instance.PlaySE(gameover_se2[UnityEngine.Random.Range(0, gameover_se2.Length)]);
+            SingletonMonoBehaviour<AudioManager>.Instance.PlaySE(gameover_se_combi[UnityEngine.Random.Range(0, gameover_se_combi.Length)]);
         }
         else
         {
@@ -110,25 +110,25 @@ public class ResultGameOver : MonoBehaviourExtension
                     {
                         // While IsDuplicate is set, "gameover_0" is left out of the choices; this
                         // is the only list that drops it.
-                        string[] gameover_se_takashi_23 =
+                        string[] gameover_se_takashi_no_dup =
                         {
                             "gameover_1",
                             "gameover_6",
                         };
-                        SingletonMonoBehaviour<AudioManager>.Instance.PlaySE(gameover_se_takashi_23[UnityEngine.Random.Range(0, gameover_se_takashi_23.Length)]);
+                        SingletonMonoBehaviour<AudioManager>.Instance.PlaySE(gameover_se_takashi_no_dup[UnityEngine.Random.Range(0, gameover_se_takashi_no_dup.Length)]);
                         // The flag is cleared once it has been used, so only the first Takashi
                         // game over after it is set takes this narrower list.
                         SingletonMonoBehaviour<AudioManager>.Instance.IsDuplicate = false;
                     }
                     else
                     {
-                        string[] gameover_se_takashi_1993 =
+                        string[] gameover_se_takashi =
                         {
                             "gameover_0",
                             "gameover_1",
                             "gameover_6",
                         };
-                        SingletonMonoBehaviour<AudioManager>.Instance.PlaySE(gameover_se_takashi_1993[UnityEngine.Random.Range(0, gameover_se_takashi_1993.Length)]);
+                        SingletonMonoBehaviour<AudioManager>.Instance.PlaySE(gameover_se_takashi[UnityEngine.Random.Range(0, gameover_se_takashi.Length)]);
                     }
                     break;
             }
@@ -136,9 +136,9 @@ public class ResultGameOver : MonoBehaviourExtension
 
         //左のボタン
         iTween.MoveFrom(
-            buttonList[0], iTween.Hash(
+            buttonList[(int)Button.StageSelect], iTween.Hash(
                 iTween.PARAM_LIST.IS_LOCAL, true,
-                iTween.PARAM_LIST.X, buttonList[0].transform.localPosition.x - BUTTON_POS_OFFSET,
+                iTween.PARAM_LIST.X, buttonList[(int)Button.StageSelect].transform.localPosition.x - BUTTON_POS_OFFSET,
                 iTween.PARAM_LIST.TIME, BUTTON_MOVE_TIME,
                 iTween.PARAM_LIST.EASE_TYPE, iTween.EaseType.easeOutBackFeeble
                 )
@@ -146,9 +146,9 @@ public class ResultGameOver : MonoBehaviourExtension
 
         //右のボタン
         iTween.MoveFrom(
-            buttonList[1], iTween.Hash(
+            buttonList[(int)Button.Retry], iTween.Hash(
                 iTween.PARAM_LIST.IS_LOCAL, true,
-                iTween.PARAM_LIST.X, buttonList[1].transform.localPosition.x + BUTTON_POS_OFFSET,
+                iTween.PARAM_LIST.X, buttonList[(int)Button.Retry].transform.localPosition.x + BUTTON_POS_OFFSET,
                 iTween.PARAM_LIST.TIME, BUTTON_MOVE_TIME,
                 iTween.PARAM_LIST.EASE_TYPE, iTween.EaseType.easeOutBackFeeble
                 )
@@ -156,9 +156,9 @@ public class ResultGameOver : MonoBehaviourExtension
 
         //左2つのボタン
         iTween.MoveFrom(
-            buttonList[2], iTween.Hash(
+            buttonList[(int)Button.Twitter], iTween.Hash(
                 iTween.PARAM_LIST.IS_LOCAL, true,
-                iTween.PARAM_LIST.X, buttonList[2].transform.localPosition.x - BUTTON_POS_OFFSET,
+                iTween.PARAM_LIST.X, buttonList[(int)Button.Twitter].transform.localPosition.x - BUTTON_POS_OFFSET,
                 iTween.PARAM_LIST.TIME, BUTTON_MOVE_TIME,
                 iTween.PARAM_LIST.EASE_TYPE, iTween.EaseType.easeOutBackFeeble,
                 iTween.PARAM_LIST.DELAY, BUTTON_DELAY_TIME
@@ -167,9 +167,9 @@ public class ResultGameOver : MonoBehaviourExtension
         // The fourth button starts half a delay later than the third (0.2 + 0.1 = 0.3 s with the
         // defaults), so the two left-hand buttons arrive one after the other.
         iTween.MoveFrom(
-            buttonList[3], iTween.Hash(
+            buttonList[(int)Button.LINE], iTween.Hash(
                 iTween.PARAM_LIST.IS_LOCAL, true,
-                iTween.PARAM_LIST.X, buttonList[3].transform.localPosition.x - BUTTON_POS_OFFSET,
+                iTween.PARAM_LIST.X, buttonList[(int)Button.LINE].transform.localPosition.x - BUTTON_POS_OFFSET,
                 iTween.PARAM_LIST.TIME, BUTTON_MOVE_TIME,
                 iTween.PARAM_LIST.EASE_TYPE, iTween.EaseType.easeOutBackFeeble,
                 iTween.PARAM_LIST.DELAY, BUTTON_DELAY_TIME + BUTTON_DELAY_TIME * 0.5f
@@ -178,9 +178,9 @@ public class ResultGameOver : MonoBehaviourExtension
 
         //右2つのボタン
         iTween.MoveFrom(
-            buttonList[4], iTween.Hash(
+            buttonList[(int)Button.Title], iTween.Hash(
                 iTween.PARAM_LIST.IS_LOCAL, true,
-                iTween.PARAM_LIST.X, buttonList[4].transform.localPosition.x + BUTTON_POS_OFFSET,
+                iTween.PARAM_LIST.X, buttonList[(int)Button.Title].transform.localPosition.x + BUTTON_POS_OFFSET,
                 iTween.PARAM_LIST.TIME, BUTTON_MOVE_TIME,
                 iTween.PARAM_LIST.EASE_TYPE, iTween.EaseType.easeOutBackFeeble,
                 iTween.PARAM_LIST.DELAY, BUTTON_DELAY_TIME

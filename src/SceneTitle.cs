@@ -83,7 +83,7 @@ public class SceneTitle : MonoBehaviour
         if (isFirstBoot)
         {
             isFirstBoot = false;
-            PlayerPrefs.SetInt("SAVE_STAGE_SELECT_PAGE", 0);
+            PlayerPrefs.SetInt(StageSelectScene.SAVE_STAGE_SELECT_PAGE, 0);
         }
     }
     

@@ -27,7 +27,7 @@ public class StageSelectButton : MonoBehaviour
 
 		// Integer division already floors. Stages 1-3 give 0, 4-6 give 3, and 7-9 give 6, which is
 		// the first zero-based index of the group.
-		int unlockStepNumber = Mathf.FloorToInt ((stageNum - 1) / 3);
+		int unlockStepNumber = (stageNum - 1) / 3;
 		unlockStepNumber = unlockStepNumber * 3;
 
 		//一番最初のステージは開放
@@ -36,17 +36,17 @@ public class StageSelectButton : MonoBehaviour
 			ChangeColorButton (false);
 		} else {
 			//前の三つのステージのうち二つ以上がクリアされているか
-			int unlockConditioNum = 0;
+			int unlockConditionNum = 0;
 			// Looks at the previous group of three. For example, stage 5 checks indexes 0, 1 and
 			// 2.
 			for (int n = (unlockStepNumber - 3); n < unlockStepNumber; n++) {
 				if (SingletonMonoBehaviour<GameManager>.Instance.isUnlockStage [n]) {
-					unlockConditioNum++;
+					unlockConditionNum++;
 				}
 			}
 
 			//開放
-			if (unlockConditioNum >= 2) {
+			if (unlockConditionNum >= 2) {
 				isUnlock = true;
 				ChangeColorButton (false);
 				lockSprite.gameObject.SetActive (false);

@@ -110,15 +110,15 @@ public class StageSelectScene : SingletonMonoBehaviour<StageSelectScene>
 	{
 		SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("button");
 		// No bounds check here. The arrow is hidden on the end pages.
-		int nowAnchorNum = mScrollManagerStage.GetNowAnchorNo () + 1;
-		mScrollManagerStage.ForcingMove (nowAnchorNum);
+		int targetAnchorNum = mScrollManagerStage.GetNowAnchorNo () + 1;
+		mScrollManagerStage.ForcingMove (targetAnchorNum);
 	}
 
 	void LeftButtonDownStage ()
 	{
 		SingletonMonoBehaviour<AudioManager>.Instance.PlaySE ("button");
-		int nowAnchorNum = mScrollManagerStage.GetNowAnchorNo () - 1;
-		mScrollManagerStage.ForcingMove (nowAnchorNum);
+		int targetAnchorNum = mScrollManagerStage.GetNowAnchorNo () - 1;
+		mScrollManagerStage.ForcingMove (targetAnchorNum);
 	}
 
 	public void TitleButtonDown ()
@@ -166,8 +166,7 @@ public class StageSelectScene : SingletonMonoBehaviour<StageSelectScene>
 			SingletonMonoBehaviour<GameManager>.Instance.SetStageRelease (n, true);
 		}
 
-		// 40 is the total of the pose constants, 24 + 12 + 4.
-		for (int n = 0; n < 40; n++) {
+		for (int n = 0; n < Define.POSE_SAITOU_NUM + Define.POSE_TAKASHI_NUM + Define.POSE_PAIR_NUM; n++) {
 			SingletonMonoBehaviour<GameManager>.Instance.SetPoseUnlock (n, true);
 		}
 

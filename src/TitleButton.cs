@@ -34,17 +34,17 @@ public class TitleButton : MonoBehaviour
         for (int n = 0; n < leftButton.Length; n++)
         {
             leftButtonDefPos[n] = leftButton[n].transform.localPosition;
-            leftButton[n].transform.SetLocalPositionX((leftButtonDefPos[n].x - 600f));
+            leftButton[n].transform.SetLocalPositionX(leftButtonDefPos[n].x - 600f);
 
-            iTween.MoveTo(leftButton[n].gameObject, iTween.Hash("x", leftButtonDefPos[n].x, "time", 0.5f, "delay", leftDelayTime[n], "isLocal", true, "easetype", iTween.EaseType.easeOutCubic));
+            iTween.MoveTo(leftButton[n], iTween.Hash("x", leftButtonDefPos[n].x, "time", 0.5f, "delay", leftDelayTime[n], "isLocal", true, "easetype", iTween.EaseType.easeOutCubic));
         }
 
         for (int n = 0; n < rightButton.Length; n++)
         {
             rightButtonDefPos[n] = rightButton[n].transform.localPosition;
-            rightButton[n].transform.SetLocalPositionX((rightButtonDefPos[n].x + 600f));
+            rightButton[n].transform.SetLocalPositionX(rightButtonDefPos[n].x + 600f);
 
-            iTween.MoveTo(rightButton[n].gameObject, iTween.Hash("x", rightButtonDefPos[n].x, "time", 0.5f, "delay", rightDelayTime[n], "isLocal", true, "easetype", iTween.EaseType.easeOutCubic));
+            iTween.MoveTo(rightButton[n], iTween.Hash("x", rightButtonDefPos[n].x, "time", 0.5f, "delay", rightDelayTime[n], "isLocal", true, "easetype", iTween.EaseType.easeOutCubic));
         }
     }
 }

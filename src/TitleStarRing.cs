@@ -14,11 +14,11 @@ public class TitleStarRing : MonoBehaviourExtension
             {
                 var particle = childTransform.GetComponent<ParticleSystem>();
                 // Setting radius on this shape module writes through to the particle system.
-                var particleRadius = particle.shape;
+                var shape = particle.shape;
 
-                particleRadius.radius += 8f * Time.deltaTime;
+                shape.radius += 8f * Time.deltaTime;
 
-                if (particleRadius.radius >= 30f)
+                if (shape.radius >= 30f)
                 {
                     Destroy(this.gameObject);
                     return;

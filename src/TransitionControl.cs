@@ -67,20 +67,20 @@ public class TransitionControl : UnityEngine.MonoBehaviour, IPointerDownHandler,
             return false;
         }
 
-        bool flag = hasSelection;
+        bool isHighlighted = hasSelection;
         if (eventData is PointerEventData)
         {
             PointerEventData pointerEventData = (PointerEventData)eventData;
             // Highlighted while pressed and dragged out, while hovering after release on this
             // object, or while hovering with nothing pressed.
-            flag |= (isPointerDown && !isPointerInside && pointerEventData.pointerPress == base.gameObject) || (!isPointerDown && isPointerInside && pointerEventData.pointerPress == base.gameObject) || (!isPointerDown && isPointerInside && pointerEventData.pointerPress == null);
+            isHighlighted |= (isPointerDown && !isPointerInside && pointerEventData.pointerPress == base.gameObject) || (!isPointerDown && isPointerInside && pointerEventData.pointerPress == base.gameObject) || (!isPointerDown && isPointerInside && pointerEventData.pointerPress == null);
         }
         else
         {
-            flag |= isPointerInside;
+            isHighlighted |= isPointerInside;
         }
 
-        return flag;
+        return isHighlighted;
     }
 
     private TransitionCustom.SelectionState UpdateSelectionState(BaseEventData eventData)

@@ -196,15 +196,15 @@ public class TransitionCustom : UnityEngine.MonoBehaviour
         if (!base.gameObject.activeInHierarchy) return;
         switch (this.transitionState.transition)
         {
-            case (Selectable.Transition.ColorTint):
+            case Selectable.Transition.ColorTint:
                 // Mirrors Selectable: the colour multiplier scales the state colour, e.g. a
                 // multiplier of 2 doubles each channel.
-                this.StartColorTween((targetColor * this.transitionState.colors.colorMultiplier), instant);
+                this.StartColorTween(targetColor * this.transitionState.colors.colorMultiplier, instant);
                 break;
-            case (Selectable.Transition.SpriteSwap):
+            case Selectable.Transition.SpriteSwap:
                 this.DoSpriteSwap(newSprite);
                 break;
-            case (Selectable.Transition.Animation):
+            case Selectable.Transition.Animation:
                 this.TriggerAnimation(triggername);
                 break;
         }
