@@ -103,7 +103,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
         }
         for (int i = 0; i < Define.MAX_STAGE; i++)
         {
-            isUnlockStage[i] = PlayerPrefs.GetInt(Define.SAVE_STAGE_ISUNLOCK + i.ToString("000"), 0) == 1 ? true : false;
+            isUnlockStage[i] = PlayerPrefs.GetInt(Define.SAVE_STAGE_ISUNLOCK + i.ToString("000"), 0) == 1;
         }
         for (int i = 0; i < array_stage_valuation.Length; i++)
         {

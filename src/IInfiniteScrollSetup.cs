@@ -5,5 +5,5 @@ using UnityEngine;
 /// </summary>
 public interface IInfiniteScrollSetup {
 	void OnPostSetupItems();
-	void OnUpdateItem(int itemCount, GameObject obj);
+	void OnUpdateItem(int itemIndex, GameObject obj);
 }

@@ -24,8 +24,8 @@ public class ItemControllerInfinite : UIBehaviour, IInfiniteScrollSetup {
 	/// <summary>
 	/// オブジェクトが選択肢スクロールビューの表示範囲内に入った時に呼び出されたコールバック
 	/// </summary>
-	public void OnUpdateItem(int itemCount, GameObject obj) {
+	public void OnUpdateItem(int itemIndex, GameObject obj) {
 		var item = obj.GetComponentInChildren<Item>();
-		item.UpdateItem(itemCount);
+		item.UpdateItem(itemIndex);
 	}
 }

@@ -32,14 +32,14 @@ public class ItemControllerLimited : UIBehaviour, IInfiniteScrollSetup {
 	/// <summary>
 	/// オブジェクトが選択肢スクロールビューの表示範囲内に入った時に呼び出されたコールバック
 	/// </summary>
-	public void OnUpdateItem(int itemCount, GameObject obj) {
+	public void OnUpdateItem(int itemIndex, GameObject obj) {
 		// Rows outside 0..max-1 are hidden, so the list shows exactly max items.
-		if (itemCount < 0 || itemCount >= max) {
+		if (itemIndex < 0 || itemIndex >= max) {
 			obj.SetActive(false);
 			return;
 		}
 		obj.SetActive(true);
 		var item = obj.GetComponentInChildren<Item>();
-		item.UpdateItem(itemCount);
+		item.UpdateItem(itemIndex);
 	}
 }

@@ -23,9 +23,9 @@ public class ItemControllerLoop : UIBehaviour, IInfiniteScrollSetup {
 	/// <summary>
 	/// オブジェクトが選択肢スクロールビューの表示範囲内に入った時に呼び出されたコールバック
 	/// </summary>
-	public void OnUpdateItem(int itemCount, GameObject obj) {
+	public void OnUpdateItem(int itemIndex, GameObject obj) {
         if(isSetuped) { return; }
 		var item = obj.GetComponentInChildren<Item>();
-		item.UpdateItem(itemCount);
+		item.UpdateItem(itemIndex);
 	}
 }

@@ -327,7 +327,6 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 	}
 		
 	private void SendTotalRankAsync(string userName,int score,bool autoHide){
-		DateTime nowDateTime = new DateTime();
 		NCMB.NCMBQuery<NCMB.NCMBObject> query = new NCMB.NCMBQuery<NCMB.NCMBObject>(CLASS_TOTAL_RANKING);
 
 		query.WhereEqualTo(FIELD_CREATOR_ID, creatorId);
@@ -348,7 +347,6 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 
 			} else {
 				//成功時の処理
-				int day = nowDateTime.Day;
 				NCMB.NCMBObject obj = null;
 				if (rankList.Count != 0) {
 					obj = rankList[0];
@@ -842,8 +840,8 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 							// February row.
 							days = nowDateTime.AddDays(-1).Day;
 						}
-						queryRank.WhereNotEqualTo(days + NiftyNetwork.FIELD_DAYS,0);
-						queryRank.OrderByDescending(days + NiftyNetwork.FIELD_DAYS);
+						queryRank.WhereNotEqualTo(days + FIELD_DAYS,0);
+						queryRank.OrderByDescending(days + FIELD_DAYS);
 						queryRank.AddAscendingOrder(FIELD_UPDATE_DATE);
 
 						if(returnServer.banId != string.Empty){
@@ -937,8 +935,8 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 
 									NCMB.NCMBQuery<NCMB.NCMBObject> queryMyRank = new NCMB.NCMBQuery<NCMB.NCMBObject>(CLASS_DAY_RANKING);
 
-									queryMyRank.WhereNotEqualTo(days + NiftyNetwork.FIELD_DAYS,0);
-									queryMyRank.WhereGreaterThan(days + NiftyNetwork.FIELD_DAYS,myRank.score);
+									queryMyRank.WhereNotEqualTo(days + FIELD_DAYS,0);
+									queryMyRank.WhereGreaterThan(days + FIELD_DAYS,myRank.score);
 									queryMyRank.WhereEqualTo(FIELD_MONTH, today ? nowDateMonthString : beforeDateMonthString);
 									if(returnServer.banId != string.Empty){
 										queryMyRank.WhereNotContainedIn(FIELD_CREATOR_ID,returnServer.banId.Split(','));
@@ -995,7 +993,6 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 	//時間取得
 	private void RetryTimeAsync(bool autoHide){
 		DateTime nowDateTime = new DateTime();
-		string nowDateTimeString = "2016/01/01";
 
 		NCMB.NCMBQuery<NCMB.NCMBObject> queryRecord = new NCMB.NCMBQuery<NCMB.NCMBObject>(CLASS_NOW_TIME);
 		queryRecord.FindAsync((List<NCMB.NCMBObject> objectList, NCMB.NCMBException e) => {
@@ -1027,9 +1024,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 						if(debugTimeFlg){
 							nowDateTime = nowDateTime.Add(debugTime);
 						}
-						nowDateTimeString = GetDateString(nowDateTime);
-
-						nowDayStr = nowDateTimeString;
+						nowDayStr = GetDateString(nowDateTime);
 
 						StartClock(nowDateTime);
 
@@ -1106,13 +1101,10 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 							returnServer.banId = Convert.ToString(objectList[0][BAN_ID]);
 
 
-							DateTime nowDateTime = new DateTime();
-							string yesterdayDateTimeString = "2016/01/01";
-							nowDateTime = objectList[0].UpdateDate.Value.AddHours(9);//日本時間に変更する
+							DateTime nowDateTime = objectList[0].UpdateDate.Value.AddHours(9);//日本時間に変更する
 							if(debugTimeFlg){
 								nowDateTime = nowDateTime.Add(debugTime);
 							}
-							yesterdayDateTimeString = GetDateString(nowDateTime,false);
 
 							nowDayStr = GetDateString(nowDateTime);
 
@@ -1247,20 +1239,20 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 	}
 
 	private bool CheckRegisteredYesterdayRanking(DateTime dateTime){
-		bool registeredFlg = true;
+		bool registered = true;
 		string date = GetDateString(dateTime,false);
 		if(PlayerPrefs.GetInt("DEFINE_DAY_MY_SCORE_" + date,0) == 0){
-			registeredFlg = false;
+			registered = false;
 		}
-		return registeredFlg;
+		return registered;
 	}
 
 	private bool CheckRegisteredTotalRanking(){
-		bool registeredFlg = true;
+		bool registered = true;
 		if(PlayerPrefs.GetInt("DEFINE_MY_SCORE",0) == 0){
-			registeredFlg = false;
+			registered = false;
 		}
-		return registeredFlg;
+		return registered;
 	}
 
 
@@ -1283,7 +1275,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 	}
 
 	public bool isTotalBestScore(int score){
-		bool flg = false;
+		bool isBest = false;
 		int myScore = PlayerPrefs.GetInt("DEFINE_MY_SCORE",0);
 		// Zero doubles as "no score saved yet", so a first score of zero is always sent.
 		if(myScore == 0){
@@ -1291,14 +1283,14 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 		}
 
 		if(score.CompareTo(myScore) > 0){
-			flg = true;
+			isBest = true;
 		}
 
-		return flg;
+		return isBest;
 	}
 
 	public bool isTodayBestScore(int score){
-		bool flg = false;
+		bool isBest = false;
 		// nowDayStr is set only after a time fetch. Before that, the key has an empty date, no
 		// best is found, and every score counts as the day's best.
 		int myScore = PlayerPrefs.GetInt("DEFINE_DAY_MY_SCORE_" + nowDayStr,0);
@@ -1307,10 +1299,10 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork> {
 		}
 
 		if(score.CompareTo(myScore) > 0){
-			flg = true;
+			isBest = true;
 		}
 
-		return flg;
+		return isBest;
 	}
 
 	/// <summary>

@@ -229,7 +229,7 @@ public class RankingScene : SingletonMonoBehaviour<RankingScene>
     private bool CheckAppUpdate()
     {
         // 新しいアプリバージョンがある判定
-        if (SingletonCustom<NiftyNetwork>.Instance.returnServer.android > 1)
+        if (SingletonCustom<NiftyNetwork>.Instance.returnServer.android > Define.APP_VERSION_NO_ANDROID)
         {
             RequestAppUpdate();
             return true;

@@ -178,7 +178,7 @@ public class Ranking_ItemManager : UIBehaviour, IInfiniteScrollSetup
     }
 
     // オブジェクトが選択肢スクロールビューの表示範囲内に入った時に呼び出されたコールバック
-    public void OnUpdateItem(int rankCount, GameObject obj)
+    public void OnUpdateItem(int itemIndex, GameObject obj)
     {
 		if( mInitFlg == false )
 		{
@@ -186,7 +186,7 @@ public class Ranking_ItemManager : UIBehaviour, IInfiniteScrollSetup
 		}
 
 		// Rows beyond the received entries are hidden.
-		if( rankCount < 0 || rankCount >= mNameList.Count )
+		if( itemIndex < 0 || itemIndex >= mNameList.Count )
 		{
 			obj.SetActive(false);
 			return;
@@ -196,7 +196,7 @@ public class Ranking_ItemManager : UIBehaviour, IInfiniteScrollSetup
 		Ranking_Item item = obj.GetComponent<Ranking_Item>();
 		// Row indexes start at 0 and ranks at 1, so rank 5 gets the band on row 4; a rank of -1
 		// never matches a row.
-		item.SetData(rankCount + 1, mNameList[rankCount], mScoreList[rankCount],  mMyRankNum - 1 == rankCount ? mMyRankBandTex[0] : null);
+		item.SetData(itemIndex + 1, mNameList[itemIndex], mScoreList[itemIndex],  mMyRankNum - 1 == itemIndex ? mMyRankBandTex[0] : null);
 		obj.SetActive(true);
     }
 }

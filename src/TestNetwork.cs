@@ -54,7 +54,7 @@ public class TestNetwork : MonoBehaviour {
 	///初期化処理
 	//-------------------------------------------------------
 	void Start () {
-        idText.text = PlayerPrefs.GetString("DEFINE_CREATOR_ID");
+        idText.text = PlayerPrefs.GetString(NiftyNetwork.DEFINE_CREATOR_ID);
 	}
 	
 	//-------------------------------------------------------
